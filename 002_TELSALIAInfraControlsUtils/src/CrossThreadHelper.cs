@@ -116,5 +116,19 @@ namespace TELSALIA.Infra.Controls.Utils
 		} // SetCursor
 
 		#endregion
+
+		#region SetWaitCursor / SetDefaultCursor
+
+		public static void SetWaitCursor(Control ctrl)
+		{
+			SetCursor(ctrl, Cursors.WaitCursor);
+		}
+
+		public static void SetDefaultCursor(Control ctrl)
+		{
+			SetCursor(ctrl, Cursors.Default);
+		}
+
+		#endregion
 	}
 }
