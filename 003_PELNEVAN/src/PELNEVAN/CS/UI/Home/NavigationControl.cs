@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using PELNEVAN.Infra.Controls;
-using PELNEVAN.Infra.Utils;
+using TELSALIA.Infra.Controls.Utils;
 
 namespace PELNEVAN.CS.UI.Home
 {
@@ -123,7 +123,7 @@ namespace PELNEVAN.CS.UI.Home
             this.OnSelectedItemChanged();
         }
 
-        private void lstRequests_OptionBoxItemClicked(ListControl list, OptionBoxItem item)
+        private void lstRequests_OptionBoxItemClicked(PELNEVAN.Infra.Controls.ListControl list, OptionBoxItem item)
         {
             this.OnOptionBoxItemClicked(list, item);
         }
@@ -261,7 +261,7 @@ namespace PELNEVAN.CS.UI.Home
         {
         }
 
-        protected virtual void OnOptionBoxItemClicked(ListControl list, OptionBoxItem item)
+        protected virtual void OnOptionBoxItemClicked(PELNEVAN.Infra.Controls.ListControl list, OptionBoxItem item)
         {
         }
         #endregion
