@@ -30,6 +30,11 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         /// </summary>
         public void InstallMenus()
         {
+            // One flag for the static cms: a second call finds the menus in place and adds nothing.
+            if (menusInstalled) return;
+            menusInstalled = true;
+            foreach (CommandBarContextMenu cm in cms)
+                cm.Install();
         }
 
         /// <summary>
@@ -38,7 +43,18 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         /// </summary>
         public void UnInstallMenus()
         {
+            if (!menusInstalled) return;
+            menusInstalled = false;
+            // A menu that fails to go is skipped so the others are still removed.
+            foreach (CommandBarContextMenu cm in cms)
+            {
+                try { cm.Remove(); }
+                catch (Exception) { }
+            }
         }
+
+        /// <summary>Whether the menus in cms are on their command bars.</summary>
+        private static bool menusInstalled = false;
 
         protected EnvDTE.AddIn _addInInstance = null;
         protected System.Reflection.Assembly PluginAssembly = null;

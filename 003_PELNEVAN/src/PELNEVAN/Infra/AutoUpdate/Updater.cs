@@ -136,8 +136,8 @@ namespace PELNEVAN.Infra.AutoUpdate
                 foreach (var file in files)
                 {
                     //Calcolare il path esatto
-                    var relPath = file.FullName.ToLower().Replace(sourceBasePath.ToLower(), "");
-                    if (relPath.StartsWith("\\"))
+                    var relPath = file.FullName.Replace(sourceBasePath, "");
+                    if (relPath.StartsWith("\\") || relPath.StartsWith("/"))
                         relPath = relPath.Substring(1);
 
                     var fullPath = Path.Combine(dirPath, relPath);
@@ -256,7 +256,7 @@ namespace PELNEVAN.Infra.AutoUpdate
             foreach (var file in filesToBackup)
             {
                 var relPath = file.FullName.Replace(dirPath, "");
-                if (relPath.StartsWith("\\"))
+                if (relPath.StartsWith("\\") || relPath.StartsWith("/"))
                     relPath = relPath.Substring(1);
 
                 var fullPath = Path.Combine(backupDirPath, relPath);

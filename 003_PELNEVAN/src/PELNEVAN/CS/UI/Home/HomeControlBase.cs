@@ -165,8 +165,35 @@ namespace PELNEVAN.CS.UI.Home
             }
         }
 
+        /// <summary>
+        /// Fetches the session's messages newer than the last one held, page by page, and adds them.
+        /// </summary>
         private void chatControl1_RefreshRequest(object sender, EventArgs e)
         {
+            MessageSession session = this.chatControl1.Session;
+            if (session == null)
+            {
+                return;
+            }
+            lock (refreshLock)
+            {
+                if (session.Items == null) { session.Items = new TGMessage[0]; }
+                WSResultOfMessagePagingData result;
+                do
+                {
+                    NavigationInfo navInfo = new NavigationInfo();
+                    navInfo.NumItems = 20;
+                    navInfo.Forward = true;
+                    navInfo.LastItem = session.Items.Length > 0 ? session.Items[session.Items.Length - 1].Id : 0;
+                    result = WSUtils.Inst.GetMessages(navInfo, session.SessionId, MessageFilterFlags.None, MessageSourceFlags.All);
+                    if (result == null || result.ErrorCode != 0 || result.Data == null)
+                    {
+                        return;
+                    }
+                    this.AddItemsToSession(session, result.Data.Items);
+                }
+                while (result.Data.HasMore && result.Data.Items != null && result.Data.Items.Length > 0);
+            }
         }
 
         private void codeRequestResponseControl1_JobAccepted(object sender, JobAcceptedEventArgs e)
@@ -264,6 +291,7 @@ namespace PELNEVAN.CS.UI.Home
             this.homeControl1.TabIndex = 0;
             this.homeControl1.ChatRequest += new SeldeRel.ChatClient.ChatRequestEventHandler(this.homeControl1_ChatRequest);
             this.homeControl1.JobRequest += new SeldeRel.ChatClient.ChatRequestEventHandler(this.homeControl1_JobRequest);
+            this.homeControl1.FavoriteRemoved += new PELNEVAN.CS.UI.FavoriteEventhandler(this.OnFavoriteRemoved);
             // 
             // chatControl1
             // 

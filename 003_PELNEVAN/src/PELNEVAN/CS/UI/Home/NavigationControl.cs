@@ -84,12 +84,14 @@ namespace PELNEVAN.CS.UI.Home
                     // instead of following them.
                     if (clear) { this.ClearItems();}
                     this.LoadItems(clear);
-                    this.OnDataLoaded();
                 }
                 finally 
                 {
                     this.SetGettingData(false);
                 }
+                // Raised once the footer is enabled again: while it is disabled the links read as
+                // disabled, so CrossThreadHelper.SetControlEnabled would skip turning them off.
+                this.OnDataLoaded();
             }
         }
 

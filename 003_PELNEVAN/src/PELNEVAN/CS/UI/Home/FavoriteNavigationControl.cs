@@ -1,0 +1,151 @@
+using System;
+using PELNEVAN.CS.UI.CodeSearchWS;
+using PELNEVAN.Infra.Controls;
+using SeldeRel.WSMethods;
+
+namespace PELNEVAN.CS.UI.Home
+{
+    /// <summary>
+    /// The user's favourites, one page at a time, fetched asynchronously. Each offers Remove.
+    /// </summary>
+    public class FavoriteNavigationControl : NavigationControl
+    {
+        #region Events
+        /// <summary>
+        /// Occurs when a favourite has been removed on the server
+        /// </summary>
+        public event FavoriteEventhandler FavoriteRemoved;
+        #endregion
+
+        #region MyVariables
+        /// <summary>
+        /// Id of the first favourite shown; a backward load pages from it
+        /// </summary>
+        private long firstItem = 0;
+        /// <summary>
+        /// True from a request until its result arrived, so results nobody here asked for are ignored
+        /// </summary>
+        private bool pending = false;
+        #endregion
+
+        #region Constructor
+        public FavoriteNavigationControl()
+        {
+            this.list.NoItemsText = "No favorites";
+            this.list.OptionBox.Items.Add(new OptionBoxItem("Remove", "Remove"));
+            WSUtils.Inst.GetFavoritesCompleted += new GetFavoritesCompletedEventHandler(this.Inst_GetFavoritesCompleted);
+        }
+        #endregion
+
+        #region Internal Methods
+        /// <summary>
+        /// Adds the favourite unless one with its id is listed already
+        /// </summary>
+        internal void AddFavorite(UserFavorite favorite)
+        {
+            if (favorite != null)
+            {
+                foreach (ListItemControl item in this.list.Items)
+                {
+                    UserFavorite uf = item.Tag as UserFavorite;
+                    if (uf != null && uf.Id == favorite.Id)
+                    {
+                        return;
+                    }
+                }
+                this.AddListItem(favorite);
+                this.list.Invalidate();
+            }
+        }
+        #endregion
+
+        #region Protected Methods
+        /// <summary>
+        /// Starts the load; the page arrives through WSUtils.GetFavoritesCompleted
+        /// </summary>
+        protected override void LoadItems(bool clear)
+        {
+            this.pending = true;
+            WSUtils.Inst.GetFavoritesAsync(this.navigationData.NumItems,
+                this.navigationData.Forward ? this.navigationData.LastItem : this.firstItem,
+                this.navigationData.Forward, null);
+        }
+
+        protected override void UpdateListItem(object o, ListItemControl item)
+        {
+            base.UpdateListItem(o, item);
+            if (o is UserFavorite && item != null)
+            {
+                item.Text = ((UserFavorite)o).Name;
+            }
+        }
+
+        protected override void OnOptionBoxItemClicked(PELNEVAN.Infra.Controls.ListControl list, OptionBoxItem item)
+        {
+            ListItemControl selected = list.SelectedItem;
+            UserFavorite uf = selected != null ? selected.Tag as UserFavorite : null;
+            if (uf != null && item != null && "Remove".Equals(item.Tag))
+            {
+                WSResultOfBoolean result = WSUtils.Inst.RemoveFavorites(new long[] { uf.Id });
+                if (result != null && result.ErrorCode == 0 && result.Data)
+                {
+                    list.Items.Remove(selected);
+                    list.Invalidate();
+                    if (this.FavoriteRemoved != null)
+                    {
+                        this.FavoriteRemoved(uf);
+                    }
+                }
+            }
+        }
+        #endregion
+
+        #region Events
+        /// <summary>
+        /// Raised on a worker thread: the page is shown on the control's thread
+        /// </summary>
+        private void Inst_GetFavoritesCompleted(object sender, GetFavoritesCompletedEventArgs e)
+        {
+            if (this.IsDisposed)
+            {
+                return;
+            }
+            if (this.InvokeRequired)
+            {
+                try
+                {
+                    this.BeginInvoke(new GetFavoritesCompletedEventHandler(this.Inst_GetFavoritesCompleted), sender, e);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The control was closed meanwhile.
+                }
+            }
+            else if (this.pending && e.Error == null && !e.Cancelled && e.Result != null && e.Result.ErrorCode == 0 && e.Result.Data != null)
+            {
+                this.pending = false;
+                UserFavorite[] items = e.Result.Data.Items;
+                if (items != null && items.Length > 0)
+                {
+                    this.firstItem = items[0].Id;
+                    this.navigationData.LastItem = items[items.Length - 1].Id;
+                }
+                this.navigationData.HasMore = e.Result.Data.HasMore;
+                this.navigationData.HasLess = e.Result.Data.HasLess;
+                this.LoadItems(items);
+                this.list.Invalidate();
+                this.OnDataLoaded();
+            }
+        }
+        #endregion
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                WSUtils.Inst.GetFavoritesCompleted -= new GetFavoritesCompletedEventHandler(this.Inst_GetFavoritesCompleted);
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+// Part of the Visual Studio stand-in: EnvDTE.ProjectItem, one file of a project.
+using EnvDTE;
+
+namespace DevEnv
+{
+    [StandsFor(typeof(ProjectItem))]
+    public class ProjectItemModel
+    {
+        private readonly string path;
+
+        internal ProjectItemModel(ProjectModel project, string path)
+        {
+            ContainingProject = project;
+            this.path = path;
+        }
+
+        public ProjectModel ContainingProject { get; private set; }
+        public string Name { get { return System.IO.Path.GetFileName(path); } }
+        public string FileNames(short index) { return path; }
+
+        /// <summary>The file's buffer (read when first asked for).</summary>
+        internal DocumentModel Doc { get { return ContainingProject.DTE.DocumentFor(path); } }
+
+        /// <summary>C# and VB files have a code model, other files none.</summary>
+        public CodeModelInfo FileCodeModel
+        {
+            get
+            {
+                if (path.EndsWith(".cs")) return new CodeModelInfo(CodeModelInfo.CSharp, Doc);
+                if (path.EndsWith(".vb")) return new CodeModelInfo(CodeModelInfo.VB, Doc);
+                return null;
+            }
+        }
+    }
+}
