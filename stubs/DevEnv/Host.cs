@@ -43,6 +43,12 @@ namespace DevEnv
             Host h = new Host(projectFile, value("Version") ?? "9.0");
             string assembly = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(addInFile)), value("Assembly"));
             string cls = value("FullClassName");
+            // Like Visual Studio, the add-in's own folder is probed for the assemblies it needs.
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string f = Path.Combine(Path.GetDirectoryName(assembly), new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(f) ? Assembly.LoadFrom(f) : null;
+            };
             h.Connect((IDTExtensibility2)Assembly.LoadFrom(assembly).CreateInstance(cls), cls, value("FriendlyName"));
             return h;
         }

@@ -134,6 +134,8 @@ namespace DevEnv
             this.editor.AcceptsTab = true;
             this.editor.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 10F);
             this.editor.Dock = DockStyle.Fill;
+            // Mono's TextBox brings its own ContextMenu, which would win over the strip.
+            this.editor.ContextMenu = null;
             this.editor.ContextMenuStrip = this.menu;
             this.editor.TextChanged += new EventHandler(this.editor_Changed);
             this.editor.MouseUp += new MouseEventHandler(this.editor_Changed);

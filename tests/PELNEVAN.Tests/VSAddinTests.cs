@@ -67,7 +67,7 @@ namespace PELNEVAN.Tests
             Directory.Delete(dir, true);
         }
 
-        private static string SourceDir([CallerFilePath] string path = "")
+        internal static string SourceDir([CallerFilePath] string path = "")
         {
             return Path.GetDirectoryName(path);
         }

@@ -45,7 +45,7 @@ namespace PELNEVAN.Tests
         }
 
         #region helpers
-        static T F<T>(object o, string name)
+        internal static T F<T>(object o, string name)
         {
             Type t = o.GetType();
             while (t.GetField(name, Any) == null) t = t.BaseType;
@@ -54,7 +54,7 @@ namespace PELNEVAN.Tests
 
         T W<T>(string name) { return F<T>(win, name); }
 
-        static void Pump(int ms = 150)
+        internal static void Pump(int ms = 150)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
             do { Application.DoEvents(); Thread.Sleep(5); } while (DateTime.Now < end);
@@ -63,7 +63,7 @@ namespace PELNEVAN.Tests
         /// <summary>
         /// Runs act, answering the first message box it shows; returns that box's text.
         /// </summary>
-        static string Box(DialogResult answer, Action act)
+        internal static string Box(DialogResult answer, Action act)
         {
             string text = null;
             Timer t = new Timer { Interval = 50 };

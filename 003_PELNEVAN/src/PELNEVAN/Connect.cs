@@ -25,22 +25,10 @@ namespace PELNEVAN
         private const string TOOL_WINDOW_GUID = "{6A3F2C61-0B7E-4C2D-9D53-2F4B8E1A7C90}";
 
         /// <summary>
-        /// Created once, on the first connection; later connections show the same window.
+        /// Created on the first connection; a later menu click shows the same window.
         /// </summary>
-        private static Window toolWindow = null;
-        private static SeldeRelCtrl seldeRelCtrl = null;
-
-        #endregion
-
-        #region Public Properties
-
-        /// <summary>
-        /// The tool window control, null until the add-in has connected.
-        /// </summary>
-        public static SeldeRelCtrl SeldeRelControl
-        {
-            get { return seldeRelCtrl; }
-        }
+        private Window toolWindow = null;
+        private SeldeRelCtrl seldeRelCtrl = null;
 
         #endregion
 
@@ -78,6 +66,15 @@ namespace PELNEVAN
             {
                 System.Windows.Forms.MessageBox.Show(exc.ToString());
             }
+        }
+
+        /// <summary>
+        /// Removes the menus and drops the commands, so that a later connection creates them anew.
+        /// </summary>
+        public override void OnDisconnection(ext_DisconnectMode disconnectMode, ref Array custom)
+        {
+            base.OnDisconnection(disconnectMode, ref custom);
+            cms.Clear();
         }
 
         #endregion
