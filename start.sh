@@ -12,6 +12,6 @@ dotnet build PELNEVAN.sln -nologo -v q
 mono stubs/SeldeRelWS/bin/Debug/SeldeRelWS.exe --port 8731 --user "${SELDEREL_USER:-demo:demo}" --version 1.0.0.0 &
 ws=$!
 trap 'kill $ws 2>/dev/null' EXIT
-x=""
-[ -n "${DISPLAY:-}" ] || x="xvfb-run -a -s -screen\ 0\ 1280x1024x24"
-$x mono stubs/DevEnv/bin/Debug/DevEnv.exe 003_PELNEVAN/bin/Debug/PELNEVAN.AddIn "$project"
+x=()
+[ -n "${DISPLAY:-}" ] || x=(xvfb-run -a -s "-screen 0 1280x1024x24")
+"${x[@]}" mono stubs/DevEnv/bin/Debug/DevEnv.exe 003_PELNEVAN/bin/Debug/PELNEVAN.AddIn "$project"

@@ -46,12 +46,6 @@ namespace PELNEVAN.Infra.Controls
             }
         }
 
-        public new void Insert(int index, T item)
-        {
-            base.Insert(index, item);
-            added(item);
-        }
-
         public new bool Remove(T item)
         {
             if (!base.Remove(item))
@@ -60,11 +54,6 @@ namespace PELNEVAN.Infra.Controls
             }
             removed(item);
             return true;
-        }
-
-        public new void RemoveAt(int index)
-        {
-            this.Remove(this[index]);
         }
 
         public new void Clear()

@@ -15,12 +15,6 @@ namespace PELNEVAN.Infra.Controls
     /// </summary>
     public class RibbonTabControl : Control
     {
-        #region Events
-
-        public event EventHandler SelectedTabChanged;
-
-        #endregion
-
         #region Constantes
 
         private const int TAB_PADDING = 8;
@@ -75,10 +69,6 @@ namespace PELNEVAN.Infra.Controls
                         tab.Visible = tab == value;
                     }
                     this.Invalidate();
-                    if (this.SelectedTabChanged != null)
-                    {
-                        this.SelectedTabChanged(this, EventArgs.Empty);
-                    }
                 }
             }
         }

@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Text;
 using System.Xml.Serialization;
 using PELNEVAN.CS.UI.CodeSearchWS;
 
@@ -168,7 +166,7 @@ namespace SeldeRelWS
 			string id = Guid.NewGuid().ToString();
 			codes.Add(new StoredCode
 			{
-				Hash = Md5(code),
+				Hash = PELNEVAN.Infra.IO.File.GetMD5HashOfText(code),
 				Header = new CodeItemHeader { Id = id, Name = name, Labels = labels, Author = user, Categories = categories },
 				Data = new CodeData { Id = id, Name = name, Text = code, References = refs }
 			});
@@ -473,14 +471,6 @@ namespace SeldeRelWS
 		private static bool Matches(string text, string filter)
 		{
 			return string.IsNullOrEmpty(filter) || (text ?? "").IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0;
-		}
-
-		private static string Md5(string text)
-		{
-			using (MD5 md5 = MD5.Create())
-			{
-				return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLowerInvariant();
-			}
 		}
 
 		/// <summary>

@@ -158,8 +158,6 @@ namespace PELNEVAN.Tests
             search.Bounds = new Rectangle(1, 31, 10, 10);
             tabs.ResumeLayout(false);
             form.Controls.Add(tabs);
-            int changed = 0;
-            tabs.SelectedTabChanged += delegate { changed++; };
             Assert.True(search.Visible);
             Assert.False(home.Visible);
             Assert.True(search.Top > 5);
@@ -169,7 +167,6 @@ namespace PELNEVAN.Tests
             Assert.Same(home, tabs.SelectedTab);
             Assert.True(home.Visible && home.Selected);
             Assert.False(search.Visible || search.Selected);
-            Assert.Equal(1, changed);
 
             tabs.Items.Remove(home);
             Assert.Equal(1, tabs.Items.Count);

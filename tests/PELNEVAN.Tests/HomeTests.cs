@@ -152,7 +152,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J13_Help_AcceptSendsBidAndThanks_RefusedBidShowsError()
+        public void J13_Help_AcceptSendsBidAndThanks_RepeatCountsAsAccepted_RefusedBidShowsError()
         {
             CodeRequest other = Request(ann, "Sort a list");
             Request(bob, "My own");
@@ -165,6 +165,9 @@ namespace PELNEVAN.Tests
             F<TextBox>(job, "txtComment").Text = "Tomorrow";
             Assert.Equal("PELNEVAN - Code Search|Thanks for your help.", Box(() => F<Button>(job, "btnAccept").PerformClick()));
             Assert.True(Home.Visible);
+            // The request is still selected; the server answers 10 to a repeated bid, which counts as accepted.
+            Call(Requests, "OnOptionBoxItemClicked", Requests.OptionBox.Items.First(o => o.Text == "Help"));
+            Assert.Equal("PELNEVAN - Code Search|Thanks for your help.", Box(() => F<Button>(job, "btnAccept").PerformClick()));
             Assert.Equal(10, svc.BidJob(bob, new BidJobData { RequestId = other.Id }).ErrorCode);
 
             Option(Requests, "My own", "Help");

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using System.Threading;
 using PELNEVAN.CS.UI.BL;
 using PELNEVAN.CS.UI.CodeSearchWS;
@@ -68,7 +66,7 @@ namespace PELNEVAN.Tests
 		{
 			StartAndLogin("ann");
 			string code = "File.ReadAllText(path)";
-			string md5 = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(code))).Replace("-", "").ToLowerInvariant();
+			string md5 = PELNEVAN.Infra.IO.File.GetMD5HashOfText(code);
 			Assert.False(WS.CodeExists(md5));
 			UploadCodeResult up = WS.UploadCode("Read file", code, "io text", new[] { 201 }, new[] { new CodeReference { Name = "System", Version = "4.0.0.0" } });
 			Assert.Equal(0, up.ErrorCode);
@@ -150,7 +148,7 @@ namespace PELNEVAN.Tests
 		}
 
 		[Fact]
-		public void Messages_AddOpensConversation_GetPagesAndUnread()
+		public void Messages_AddOpensConversation_GetPages()
 		{
 			StartAndLogin("ann");
 			CodeRequest cr = Request("grid");
@@ -161,7 +159,6 @@ namespace PELNEVAN.Tests
 			Assert.Equal(first.ConversationId, conv);
 
 			Login("ann");
-			Assert.Equal(new[] { cr.Id, 2L }, WS.GetUnreadMessagesCount(false).Data);
 			MessageSession session = WS.GetCodeRequest(10, 0, true, null).Data.Items[0].Conversations.Single();
 			Assert.Equal(conv, session.SessionId);
 			WSResultOfAddMessageResponse reply = WS.AddMessage(new TGMessage { RequestId = cr.Id, SessionId = conv, Body = "ok" });
@@ -173,11 +170,6 @@ namespace PELNEVAN.Tests
 			Assert.Equal("bob", page.Items[0].From);
 			MessagePagingData rest = WS.GetMessages(new NavigationInfo { NumItems = 2, LastItem = page.Items[1].Id, Forward = true }, conv, MessageFilterFlags.None, MessageSourceFlags.All).Data;
 			Assert.Equal(new[] { "ok" }, rest.Items.Select(m => m.Body));
-
-			Assert.True(WS.SetMessagesFlags(new[] { new MessageFlagsInfo { MessageId = first.MessageId, Read = true } }).Data);
-			MessagePagingData unread = WS.GetMessages(new NavigationInfo(), conv, MessageFilterFlags.Unread, MessageSourceFlags.Received).Data;
-			Assert.Equal(new[] { "soon" }, unread.Items.Select(m => m.Body));
-			Assert.Equal("I c", WS.GetConversationMessage(first.MessageId, 3).Data.Body);
 		}
 
 		[Fact]

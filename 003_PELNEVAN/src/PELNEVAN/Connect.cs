@@ -52,20 +52,13 @@ namespace PELNEVAN
         public override void OnConnection(object application, ext_ConnectMode connectMode, object addInInst, ref Array custom)
         {
             base.OnConnection(application, connectMode, addInInst, ref custom);
-            try
-            {
-                Common.Inst.AddinPath = Assembly.GetExecutingAssembly().Location;
-                EnvironmentInfo info = new EnvironmentInfo();
-                info.AddInVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                info.HostVersion = version;
-                info.HostEdition = edition;
-                Common.Inst.EnvironmentInfo = info;
-                ShowToolWindow();
-            }
-            catch (Exception exc)
-            {
-                System.Windows.Forms.MessageBox.Show(exc.ToString());
-            }
+            Common.Inst.AddinPath = Assembly.GetExecutingAssembly().Location;
+            EnvironmentInfo info = new EnvironmentInfo();
+            info.AddInVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            info.HostVersion = version;
+            info.HostEdition = edition;
+            Common.Inst.EnvironmentInfo = info;
+            ShowToolWindow();
         }
 
         /// <summary>
@@ -124,7 +117,7 @@ namespace PELNEVAN
         {
             VStudioHelpers.InsertCode(_applicationObject, code);
             Project project = VStudioHelpers.GetActiveProject(_applicationObject);
-            if (project == null || refs == null)
+            if (project == null)
             {
                 return;
             }

@@ -45,17 +45,7 @@ namespace PELNEVAN.CS.UI
                 return;
             }
             lblMessage.Text = "";
-            WSResultOfLoginData res;
-            try
-            {
-                res = WSUtils.Inst.CreateSession(user, txtPassword.Text);
-            }
-            catch (Exception ex)
-            {
-                // CreateSession calls the proxy directly, so an unreachable server throws.
-                lblMessage.Text = "The server cannot be reached: " + ex.Message;
-                return;
-            }
+            WSResultOfLoginData res = WSUtils.Inst.CreateSession(user, txtPassword.Text);
             if (res != null && res.ErrorCode == 0 && res.Data != null && !string.IsNullOrEmpty(res.Data.SessionId))
             {
                 if (LoginSuccessfully != null)

@@ -506,7 +506,7 @@ namespace PELNEVAN.CS.UI
             this.lblVersion.ForeColor = System.Drawing.Color.CornflowerBlue;
             this.lblVersion.Location = new System.Drawing.Point(163, 4);
             this.lblVersion.Name = "lblVersion";
-            this.lblVersion.Size = new System.Drawing.Size(138, 14);
+            this.lblVersion.Size = new System.Drawing.Size(138, 13);
             this.lblVersion.TabIndex = 13;
             this.lblVersion.Text = "label1";
             this.lblVersion.TextAlign = System.Drawing.ContentAlignment.MiddleRight;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 using PELNEVAN.CS.UI.BL;
 using PELNEVAN.CS.UI.CodeSearchWS;
@@ -67,7 +65,7 @@ namespace PELNEVAN.CS.UI
         private void btnShare_Click(object sender, EventArgs e)
         {
             string code = txtCode.Text;
-            if (WSUtils.Inst.CodeExists(GetMD5(code)))
+            if (WSUtils.Inst.CodeExists(PELNEVAN.Infra.IO.File.GetMD5HashOfText(code)))
             {
                 Common.ShowMessage("This code has already been shared.");
                 return;
@@ -88,22 +86,6 @@ namespace PELNEVAN.CS.UI
             else
             {
                 Common.ShowMessage((res != null && !string.IsNullOrEmpty(res.Message)) ? res.Message : "The code could not be shared.");
-            }
-        }
-
-        /// <summary>
-        /// MD5 of the code's UTF-8 bytes as lower-case hex.
-        /// </summary>
-        private static string GetMD5(string text)
-        {
-            using (MD5 md5 = MD5.Create())
-            {
-                StringBuilder sb = new StringBuilder();
-                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(text)))
-                {
-                    sb.Append(b.ToString("x2"));
-                }
-                return sb.ToString();
             }
         }
 

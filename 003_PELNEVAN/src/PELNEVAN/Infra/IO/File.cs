@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Security.Cryptography;
+using System.Text;
 
 namespace PELNEVAN.Infra.IO
 {
@@ -18,8 +19,27 @@ namespace PELNEVAN.Infra.IO
 			using (MD5 md5 = MD5.Create())
 			using (FileStream fs = System.IO.File.OpenRead(path))
 			{
-				return BitConverter.ToString(md5.ComputeHash(fs)).Replace("-", "").ToLowerInvariant();
+				return ToHex(md5.ComputeHash(fs));
 			}
+		}
+
+		/// <summary>
+		/// MD5 of the text's UTF-8 bytes as lower-case hex.
+		/// </summary>
+		public static string GetMD5HashOfText(string text)
+		{
+			using (MD5 md5 = MD5.Create())
+			{
+				return ToHex(md5.ComputeHash(Encoding.UTF8.GetBytes(text)));
+			}
+		}
+
+		/// <summary>
+		/// The hash bytes as lower-case hex.
+		/// </summary>
+		private static string ToHex(byte[] hash)
+		{
+			return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
 		}
 
 		/// <summary>
