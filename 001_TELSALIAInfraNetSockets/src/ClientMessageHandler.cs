@@ -65,8 +65,8 @@ namespace TELSALIA.Infra.Net.Sockets
                         }
                         else
                         {
-                            //bytes dont match or continue look for end of message in future so go back to 0
-                            footerBytePos = 0;
+                            //bytes dont match or continue look for end of message in future so go back to 0 (1 when this byte starts the footer)
+                            footerBytePos = buffer[i] == (byte)endOfMessage[0] ? 1 : 0;
                         }
                     }
                 }

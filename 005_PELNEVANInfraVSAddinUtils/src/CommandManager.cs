@@ -45,11 +45,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         {
             if (!menusInstalled) return;
             menusInstalled = false;
-            // A menu that fails to go is skipped so the others are still removed.
             foreach (CommandBarContextMenu cm in cms)
             {
-                try { cm.Remove(); }
-                catch (Exception) { }
+                cm.Remove();
             }
         }
 

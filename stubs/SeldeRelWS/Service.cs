@@ -26,8 +26,6 @@ namespace SeldeRelWS
 		private readonly List<Conversation> conversations = new List<Conversation>();
 		private readonly List<TGMessage> messages = new List<TGMessage>();
 		private readonly HashSet<string> bids = new HashSet<string>();
-		private readonly HashSet<string> read = new HashSet<string>();
-		private readonly Dictionary<string, long> countedUpTo = new Dictionary<string, long>();
 		private readonly CodeCategories categories;
 		private long lastId;
 		private SoapListener listener;
@@ -207,13 +205,6 @@ namespace SeldeRelWS
 			StoredCode code = codes.Find(c => c.Data.Id == codeGuid);
 			return code == null ? Fail<WSResultOfCodeData>(1, "Unknown code") : new WSResultOfCodeData { Data = code.Data };
 		}
-
-		public WSResultOfBoolean RankCode(string sessionId, string codeId, float rank, string comment)
-		{
-			if (User(sessionId) == null)
-				return Expired<WSResultOfBoolean>();
-			return codes.Exists(c => c.Data.Id == codeId) ? new WSResultOfBoolean { Data = true } : Fail<WSResultOfBoolean>(1, "Unknown code");
-		}
 		#endregion
 
 		#region favorites
@@ -354,8 +345,7 @@ namespace SeldeRelWS
 		}
 
 		/// <summary>
-		/// A page of the conversation's messages; source picks sent/received ones, Unread those
-		/// from others the user has not marked read. navInfo null = all.
+		/// A page of the conversation's messages; source picks sent/received ones. navInfo null = all.
 		/// </summary>
 		public WSResultOfMessagePagingData GetMessages(string sessionId, long conversationId, NavigationInfo navInfo, MessageFilterFlags flags, MessageSourceFlags source)
 		{
@@ -368,75 +358,10 @@ namespace SeldeRelWS
 			MessagePagingData data = new MessagePagingData();
 			bool more, less;
 			data.Items = Page(messages.Where(m => m.SessionId == conversationId
-				&& (source & (m.From == user ? MessageSourceFlags.Sent : MessageSourceFlags.Received)) != 0
-				&& ((flags & MessageFilterFlags.Unread) == 0 || Unread(m, user))), m => m.Id, nav.NumItems, nav.LastItem, nav.Forward, out more, out less);
+				&& (source & (m.From == user ? MessageSourceFlags.Sent : MessageSourceFlags.Received)) != 0), m => m.Id, nav.NumItems, nav.LastItem, nav.Forward, out more, out less);
 			data.HasMore = more;
 			data.HasLess = less;
 			return new WSResultOfMessagePagingData { Data = data };
-		}
-
-		public WSResultOfBoolean SetMessagesFlags(string sessionId, MessageFlagsInfo[] data)
-		{
-			string user = User(sessionId);
-			if (user == null)
-				return Expired<WSResultOfBoolean>();
-			if (data == null || data.Any(f => Message(f.MessageId, user) == null))
-				return Fail<WSResultOfBoolean>(1, "Unknown message");
-			foreach (MessageFlagsInfo f in data)
-			{
-				if (f.Read)
-					read.Add(f.MessageId + ":" + user);
-				else
-					read.Remove(f.MessageId + ":" + user);
-			}
-			return new WSResultOfBoolean { Data = true };
-		}
-
-		/// <summary>
-		/// Pairs (request id, unread count); delta counts only messages newer than the last call.
-		/// </summary>
-		public WSResultOfArrayOfInt64 GetUnreadMessagesCount(string sessionId, bool delta)
-		{
-			string user = User(sessionId);
-			if (user == null)
-				return Expired<WSResultOfArrayOfInt64>();
-			long from = 0;
-			if (delta)
-				countedUpTo.TryGetValue(user, out from);
-			List<long> res = new List<long>();
-			foreach (IGrouping<long, TGMessage> g in messages.Where(m => m.Id > from && Unread(m, user) && Party(m.SessionId, user) != null).GroupBy(m => m.RequestId))
-			{
-				res.Add(g.Key);
-				res.Add(g.Count());
-			}
-			countedUpTo[user] = lastId;
-			return new WSResultOfArrayOfInt64 { Data = res.ToArray() };
-		}
-
-		public WSResultOfString GetMessageBody(string sessionId, long id)
-		{
-			string user = User(sessionId);
-			if (user == null)
-				return Expired<WSResultOfString>();
-			TGMessage m = Message(id, user);
-			return m == null ? Fail<WSResultOfString>(1, "Unknown message") : new WSResultOfString { Data = m.Body };
-		}
-
-		/// <summary>
-		/// The message with its body cut to bodyLength characters (negative = whole body).
-		/// </summary>
-		public WSResultOfTGMessage GetMessage(string sessionId, long id, int bodyLength)
-		{
-			string user = User(sessionId);
-			if (user == null)
-				return Expired<WSResultOfTGMessage>();
-			TGMessage m = Message(id, user);
-			if (m == null)
-				return Fail<WSResultOfTGMessage>(1, "Unknown message");
-			string body = m.Body ?? "";
-			if (bodyLength >= 0 && body.Length > bodyLength)
-				body = body.Substring(0, bodyLength);
-			return new WSResultOfTGMessage { Data = new TGMessage { Id = m.Id, SessionId = m.SessionId, RequestId = m.RequestId, Subject = m.Subject, Body = body, From = m.From, Date = m.Date } };
 		}
 		#endregion
 
@@ -507,17 +432,6 @@ namespace SeldeRelWS
 		{
 			Conversation c = conversations.Find(x => x.Id == conversationId);
 			return c != null && (c.Helper == user || requests.Exists(r => r.Id == c.RequestId && r.UserName == user)) ? c : null;
-		}
-
-		private TGMessage Message(long id, string user)
-		{
-			TGMessage m = messages.Find(x => x.Id == id);
-			return m != null && Party(m.SessionId, user) != null ? m : null;
-		}
-
-		private bool Unread(TGMessage m, string user)
-		{
-			return m.From != user && !read.Contains(m.Id + ":" + user);
 		}
 
 		/// <summary>

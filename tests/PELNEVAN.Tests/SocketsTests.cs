@@ -85,7 +85,7 @@ namespace PELNEVAN.Tests
             var h = new ClientMessageHandler(null);
             var got = new List<byte[]>();
             h.NewMessagePending += (s, e) => got.Add(e.Data);
-            byte[] m1 = CommonFunctions.WrapMessageContent(1, 1, "one", false), m2 = CommonFunctions.WrapMessageContent(1, 2, "two", false);
+            byte[] m1 = CommonFunctions.WrapMessageContent(1, 1, "PING", false), m2 = CommonFunctions.WrapMessageContent(1, 2, "two", false);
             var all = m1.Concat(m2).ToArray();
             int cut = m1.Length + 5;
             h.AddMessage(all, cut);

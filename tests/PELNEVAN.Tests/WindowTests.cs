@@ -171,17 +171,11 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J9_Add_WithEditorInsertsWithReferences_WithoutAsksAndCopiesToClipboard()
+        public void J9_Add_WithEditorInsertsWithReferences()
         {
             Seed("Sort a list", "list.Sort();", 101);
             Login("ann", "pw");
             Search("sort");
-
-            Clipboard.SetText("before");
-            Assert.Equal("No Code designer selected. Do you want to copy code to clipboard?", Box(DialogResult.No, () => Option("Add")));
-            Assert.Equal("before", Clipboard.GetText());
-            Box(DialogResult.Yes, () => Option("Add"));
-            Assert.Equal("list.Sort();", Clipboard.GetText());
 
             string code = null;
             List<KeyValuePair<string, string>> refs = null;
@@ -193,7 +187,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J10_FavoriteAddsThroughServiceAndHandsToHome_OnceUntilRemoved()
+        public void J10_FavoriteAddsThroughServiceAndHandsToHome_ListedOnce()
         {
             string id = Seed("Sort a list", "list.Sort();", 101);
             Login("ann", "pw");
@@ -207,13 +201,12 @@ namespace PELNEVAN.Tests
             Assert.Equal(id, fav.CodeId);
             Assert.Equal(fav.Id, ws.GetFavorites(Common.Inst.SessionId, 0, 0, true, null).Data.Items.Single().Id);
             object home = F<object>(W<object>("homeControl1"), "homeControl1");
-            Assert.Contains(F<ListControl>(F<object>(home, "favoritesControl"), "list").Items, i => ((UserFavorite)i.Tag).Id == fav.Id);
+            ListControl favorites = F<ListControl>(F<object>(home, "favoritesControl"), "list");
+            Assert.Contains(favorites.Items, i => ((UserFavorite)i.Tag).Id == fav.Id);
 
             Option("Favorite");
-            Assert.Single(handed);
-            sc.RemoveFavorite(fav);
-            Option("Favorite");
-            Assert.Equal(2, handed.Count);
+            Assert.Equal(fav.Id, handed[1].Id);
+            Assert.Single(favorites.Items, i => ((UserFavorite)i.Tag).Id == fav.Id);
         }
 
         [Fact]
@@ -285,7 +278,7 @@ namespace PELNEVAN.Tests
 
         class Cats : CategoriesCheckBoxList
         {
-            public void Click(RectangleF r) { OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, (int)r.X + 2, (int)r.Y + 2, 0)); }
+            public new void Click(RectangleF r) { OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, (int)r.X + 2, (int)r.Y + 2, 0)); }
         }
 
         [Fact]

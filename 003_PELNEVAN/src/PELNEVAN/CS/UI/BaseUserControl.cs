@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using PELNEVAN.CS.UI.BL;
 using PELNEVAN.CS.UI.CodeSearchWS;
@@ -9,6 +10,24 @@ namespace PELNEVAN.CS.UI
     /// </summary>
     public class BaseUserControl : UserControl
     {
+        /// <summary>
+        /// Fills the control's categories list when the control is shown.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible)
+            {
+                foreach (Control c in Controls)
+                {
+                    if (c is CategoriesCheckBoxList)
+                    {
+                        FillCategories((CategoriesCheckBoxList)c);
+                    }
+                }
+            }
+        }
+
         /// <summary>
         /// Fills a categories list once from Common.Inst.Categories (kept in its Tag). Categories
         /// need a session, so this does nothing before the first login.

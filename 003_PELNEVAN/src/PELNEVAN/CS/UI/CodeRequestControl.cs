@@ -22,15 +22,6 @@ namespace PELNEVAN.CS.UI
 
         #region Private Functions
 
-        protected override void OnVisibleChanged(EventArgs e)
-        {
-            base.OnVisibleChanged(e);
-            if (Visible)
-            {
-                FillCategories(lstCategories);
-            }
-        }
-
         private void btnRequest_Click(object sender, EventArgs e)
         {
             CodeRequest cr = new CodeRequest();

@@ -46,7 +46,7 @@ namespace PELNEVAN.CS.UI
             }
             lblMessage.Text = "";
             WSResultOfLoginData res = WSUtils.Inst.CreateSession(user, txtPassword.Text);
-            if (res != null && res.ErrorCode == 0 && res.Data != null && !string.IsNullOrEmpty(res.Data.SessionId))
+            if (res != null && res.Data != null && Common.Inst.LoginInfo != null && Common.Inst.LoginInfo.LoginData == res.Data)
             {
                 if (LoginSuccessfully != null)
                 {

@@ -16,11 +16,6 @@ namespace PELNEVAN.CS.UI
         private const string ADD = "Add";
         private const string FAVORITE = "Favorite";
 
-        /// <summary>
-        /// Ids of the code made favourite from here; RemoveFavorite takes them out again.
-        /// </summary>
-        private List<string> favoriteIds = new List<string>();
-
         #region Events
 
         /// <summary>
@@ -56,28 +51,17 @@ namespace PELNEVAN.CS.UI
         }
 
         /// <summary>
-        /// Lets the code of a removed favourite be made a favourite again.
+        /// Called when a favourite was removed on Home. The results keep no favourite state (the
+        /// service answers a repeated Favorite with the same favourite and Home lists it once), so
+        /// nothing here changes.
         /// </summary>
         public void RemoveFavorite(UserFavorite favorite)
         {
-            if (favorite != null)
-            {
-                favoriteIds.Remove(favorite.CodeId);
-            }
         }
 
         #endregion
 
         #region Private Functions
-
-        protected override void OnVisibleChanged(EventArgs e)
-        {
-            base.OnVisibleChanged(e);
-            if (Visible)
-            {
-                FillCategories(lstCategories);
-            }
-        }
 
         private void Search()
         {
@@ -125,12 +109,11 @@ namespace PELNEVAN.CS.UI
                     Add(header.Id);
                 }
             }
-            else if (FAVORITE.Equals(item.Tag) && !favoriteIds.Contains(header.Id))
+            else if (FAVORITE.Equals(item.Tag))
             {
                 WSResultOfUserFavorite res = WSUtils.Inst.AddToFavorites(header.Id);
                 if (res != null && res.ErrorCode == 0 && res.Data != null)
                 {
-                    favoriteIds.Add(header.Id);
                     if (NewFavoriteItem != null)
                     {
                         NewFavoriteItem(this, res.Data);

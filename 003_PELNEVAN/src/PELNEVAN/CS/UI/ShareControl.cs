@@ -53,15 +53,6 @@ namespace PELNEVAN.CS.UI
 
         #region Private Functions
 
-        protected override void OnVisibleChanged(EventArgs e)
-        {
-            base.OnVisibleChanged(e);
-            if (Visible)
-            {
-                FillCategories(lstCategories);
-            }
-        }
-
         private void btnShare_Click(object sender, EventArgs e)
         {
             string code = txtCode.Text;

@@ -4,7 +4,6 @@
 //------------------------------------------------------------------------------
 using System;
 using System.ComponentModel;
-using System.Threading;
 using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
@@ -19,9 +18,6 @@ namespace PELNEVAN.CS.UI.CodeSearchWS
     [WebServiceBinding(Name = "SeldeRelWSSoap", Namespace = "http://tempuri.org/")]
     public partial class SeldeRelWS : SoapHttpClientProtocol
     {
-        private SendOrPostCallback GetFavoritesOperationCompleted;
-        private SendOrPostCallback GetCodeRequestOperationCompleted;
-
         public event GetFavoritesCompletedEventHandler GetFavoritesCompleted;
         public event GetCodeRequestCompletedEventHandler GetCodeRequestCompleted;
 
@@ -152,38 +148,6 @@ namespace PELNEVAN.CS.UI.CodeSearchWS
         public WSResultOfCodeRequestPagingData GetCodeRequest(string sessionId, int numItems, long lastItem, bool forward, string filter)
         {
             return (WSResultOfCodeRequestPagingData)this.Invoke("GetCodeRequest", new object[] { sessionId, numItems, lastItem, forward, filter })[0];
-        }
-
-        public void GetFavoritesAsync(string sessionId, int numItems, long lastItem, bool forward, string filter, object userState = null)
-        {
-            if (this.GetFavoritesOperationCompleted == null)
-                this.GetFavoritesOperationCompleted = new SendOrPostCallback(this.OnGetFavoritesOperationCompleted);
-            this.InvokeAsync("GetFavorites", new object[] { sessionId, numItems, lastItem, forward, filter }, this.GetFavoritesOperationCompleted, userState);
-        }
-
-        private void OnGetFavoritesOperationCompleted(object arg)
-        {
-            if (this.GetFavoritesCompleted != null)
-            {
-                InvokeCompletedEventArgs a = (InvokeCompletedEventArgs)arg;
-                this.GetFavoritesCompleted(this, new GetFavoritesCompletedEventArgs(a.Results, a.Error, a.Cancelled, a.UserState));
-            }
-        }
-
-        public void GetCodeRequestAsync(string sessionId, int numItems, long lastItem, bool forward, string filter, object userState = null)
-        {
-            if (this.GetCodeRequestOperationCompleted == null)
-                this.GetCodeRequestOperationCompleted = new SendOrPostCallback(this.OnGetCodeRequestOperationCompleted);
-            this.InvokeAsync("GetCodeRequest", new object[] { sessionId, numItems, lastItem, forward, filter }, this.GetCodeRequestOperationCompleted, userState);
-        }
-
-        private void OnGetCodeRequestOperationCompleted(object arg)
-        {
-            if (this.GetCodeRequestCompleted != null)
-            {
-                InvokeCompletedEventArgs a = (InvokeCompletedEventArgs)arg;
-                this.GetCodeRequestCompleted(this, new GetCodeRequestCompletedEventArgs(a.Results, a.Error, a.Cancelled, a.UserState));
-            }
         }
     }
     #endregion
@@ -480,8 +444,6 @@ namespace PELNEVAN.CS.UI.CodeSearchWS
     [XmlType(Namespace = "http://tempuri.org/")]
     public partial class MessageFlagsInfo
     {
-        public long MessageId { get; set; }
-        public bool Read { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]

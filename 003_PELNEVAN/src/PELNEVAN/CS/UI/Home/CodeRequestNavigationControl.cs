@@ -22,13 +22,6 @@ namespace PELNEVAN.CS.UI.Home
         public event ChatRequestEventHandler JobRequest;
         #endregion
 
-        #region MyVariables
-        /// <summary>
-        /// Id of the first request shown; a backward load pages from it
-        /// </summary>
-        private long firstItem = 0;
-        #endregion
-
         #region Constructor
         public CodeRequestNavigationControl()
         {
@@ -64,19 +57,11 @@ namespace PELNEVAN.CS.UI.Home
         protected override void LoadItems(bool clear)
         {
             WSResultOfCodeRequestPagingData result = WSUtils.Inst.GetCodeRequest(this.navigationData.NumItems,
-                this.navigationData.Forward ? this.navigationData.LastItem : this.firstItem,
-                this.navigationData.Forward, null);
+                this.navigationData.From, this.navigationData.Forward, null);
             if (result != null && result.ErrorCode == 0 && result.Data != null)
             {
-                CodeRequest[] items = result.Data.Items;
-                if (items != null && items.Length > 0)
-                {
-                    this.firstItem = items[0].Id;
-                    this.navigationData.LastItem = items[items.Length - 1].Id;
-                }
-                this.navigationData.HasMore = result.Data.HasMore;
-                this.navigationData.HasLess = result.Data.HasLess;
-                this.LoadItems(items);
+                this.navigationData.Loaded(result.Data.Items, cr => cr.Id, result.Data.HasMore, result.Data.HasLess);
+                this.LoadItems(result.Data.Items);
                 this.list.Invalidate();
             }
         }

@@ -17,17 +17,6 @@ namespace PELNEVAN.CS.UI.Home
         public event FavoriteEventhandler FavoriteRemoved;
         #endregion
 
-        #region MyVariables
-        /// <summary>
-        /// Id of the first favourite shown; a backward load pages from it
-        /// </summary>
-        private long firstItem = 0;
-        /// <summary>
-        /// True from a request until its result arrived, so results nobody here asked for are ignored
-        /// </summary>
-        private bool pending = false;
-        #endregion
-
         #region Constructor
         public FavoriteNavigationControl()
         {
@@ -65,10 +54,8 @@ namespace PELNEVAN.CS.UI.Home
         /// </summary>
         protected override void LoadItems(bool clear)
         {
-            this.pending = true;
             WSUtils.Inst.GetFavoritesAsync(this.navigationData.NumItems,
-                this.navigationData.Forward ? this.navigationData.LastItem : this.firstItem,
-                this.navigationData.Forward, null);
+                this.navigationData.From, this.navigationData.Forward, null);
         }
 
         protected override void UpdateListItem(object o, ListItemControl item)
@@ -112,27 +99,12 @@ namespace PELNEVAN.CS.UI.Home
             }
             if (this.InvokeRequired)
             {
-                try
-                {
-                    this.BeginInvoke(new GetFavoritesCompletedEventHandler(this.Inst_GetFavoritesCompleted), sender, e);
-                }
-                catch (InvalidOperationException)
-                {
-                    // The control was closed meanwhile.
-                }
+                this.BeginInvoke(new GetFavoritesCompletedEventHandler(this.Inst_GetFavoritesCompleted), sender, e);
             }
-            else if (this.pending && e.Error == null && !e.Cancelled && e.Result != null && e.Result.ErrorCode == 0 && e.Result.Data != null)
+            else if (e.Error == null && !e.Cancelled && e.Result != null && e.Result.ErrorCode == 0 && e.Result.Data != null)
             {
-                this.pending = false;
-                UserFavorite[] items = e.Result.Data.Items;
-                if (items != null && items.Length > 0)
-                {
-                    this.firstItem = items[0].Id;
-                    this.navigationData.LastItem = items[items.Length - 1].Id;
-                }
-                this.navigationData.HasMore = e.Result.Data.HasMore;
-                this.navigationData.HasLess = e.Result.Data.HasLess;
-                this.LoadItems(items);
+                this.navigationData.Loaded(e.Result.Data.Items, uf => uf.Id, e.Result.Data.HasMore, e.Result.Data.HasLess);
+                this.LoadItems(e.Result.Data.Items);
                 this.list.Invalidate();
                 this.OnDataLoaded();
             }

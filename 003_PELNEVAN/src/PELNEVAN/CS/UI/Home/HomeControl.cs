@@ -73,16 +73,9 @@ namespace PELNEVAN.CS.UI.Home
         /// </summary>
         private void Inst_SessionCreated(object sender, EventArgs e)
         {
-            try
+            if (this.IsHandleCreated && !this.IsDisposed)
             {
-                if (this.IsHandleCreated && !this.IsDisposed)
-                {
-                    this.BeginInvoke(new MethodInvoker(this.LoadLists));
-                }
-            }
-            catch (InvalidOperationException)
-            {
-                // The control was closed meanwhile.
+                this.BeginInvoke(new MethodInvoker(this.LoadLists));
             }
         }
 
