@@ -54,7 +54,7 @@ namespace DevEnv
             DocumentModel d;
             if (!buffers.TryGetValue(path, out d))
             {
-                ProjectItemModel item = Solution.Projects.List.Cast<ProjectModel>().SelectMany(p => p.ProjectItems.List.Cast<ProjectItemModel>()).FirstOrDefault(i => i.FileNames(0) == path);
+                ProjectItemModel item = Solution.Projects.List.Cast<ProjectModel>().SelectMany(p => p.ProjectItems.Files).FirstOrDefault(i => i.FileNames(0) == path);
                 buffers[path] = d = new DocumentModel(this, path, item);
             }
             return d;
@@ -122,7 +122,7 @@ namespace DevEnv
             string word = d.Text.Substring(a, b - a);
             locations.Clear();
             location = -1;
-            foreach (ProjectItemModel item in ((ProjectModel)Solution.Projects.List[0]).ProjectItems.List)
+            foreach (ProjectItemModel item in ((ProjectModel)Solution.Projects.List[0]).ProjectItems.Files)
                 if (word != "")
                     foreach (Match m in Regex.Matches(item.Doc.Text, @"\b" + Regex.Escape(word) + @"\b"))
                         locations.Add(new KeyValuePair<DocumentModel, int>(item.Doc, m.Index));

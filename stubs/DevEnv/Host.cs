@@ -24,7 +24,7 @@ namespace DevEnv
             if (projectFile == null) return;
             ProjectModel p = new ProjectModel(App, projectFile);
             App.Solution.Projects.List.Add(p);
-            if (p.ProjectItems.Count > 0) Open(((ProjectItemModel)p.ProjectItems.List[0]).FileNames(0));
+            if (p.ProjectItems.Files.Any()) Open(p.ProjectItems.Files.First().FileNames(0));
         }
 
         /// <summary>The DTE2 the add-in gets (a proxy of App).</summary>

@@ -1,5 +1,7 @@
-// Part of the Visual Studio stand-in: EnvDTE.ProjectItems of a project (one flat list of its files).
+// Part of the Visual Studio stand-in: EnvDTE.ProjectItems of a project or of one of its folders.
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using EnvDTE;
 
 namespace DevEnv
@@ -16,10 +18,16 @@ namespace DevEnv
             this.folder = folder;
         }
 
+        /// <summary>The files of this list and of its folders, folders left out.</summary>
+        internal IEnumerable<ProjectItemModel> Files
+        {
+            get { return List.Cast<ProjectItemModel>().SelectMany(i => i.ProjectItems == null ? new[] { i } : i.ProjectItems.Files); }
+        }
+
         /// <summary>Adds the file where it is.</summary>
         public ProjectItemModel AddFromFile(string file)
         {
-            ProjectItemModel item = new ProjectItemModel(project, Path.GetFullPath(file));
+            ProjectItemModel item = new ProjectItemModel(project, this, Path.GetFullPath(file));
             List.Add(item);
             return item;
         }
@@ -31,6 +39,14 @@ namespace DevEnv
             if (Path.GetFullPath(file) != target)
                 File.Copy(file, target);
             return AddFromFile(target);
+        }
+
+        /// <summary>Creates the folder on disk (kind aside) and adds it with its own items.</summary>
+        public ProjectItemModel AddFolder(string name, string kind)
+        {
+            ProjectItemModel item = AddFromFile(Directory.CreateDirectory(Path.Combine(folder, name)).FullName);
+            item.ProjectItems = new ProjectItemList(project, item.FileNames(0));
+            return item;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace DevEnv
         internal const string VBKind = "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}";
         private readonly bool vb;
 
-        /// <summary>Reads RootNamespace, the Compile items (all code files below the folder when none) and the References.</summary>
+        /// <summary>Reads RootNamespace, the Compile items (all code files below the folder when none) under their folders and the References.</summary>
         internal ProjectModel(DteModel app, string path)
         {
             DTE = app;
@@ -30,7 +30,13 @@ namespace DevEnv
             if (!files.Any())
                 files = Directory.GetFiles(dir, vb ? "*.vb" : "*.cs", SearchOption.AllDirectories).Where(f => !f.Contains("/obj/") && !f.Contains("/bin/"));
             foreach (string f in files)
-                ProjectItems.AddFromFile(f);
+            {
+                // Folder\File.cs is listed under the folder's item.
+                ProjectItemList items = ProjectItems;
+                foreach (string d in System.IO.Path.GetDirectoryName(f).Substring(dir.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                    items = ((ProjectItemModel)items.List.Find(i => ((ProjectItemModel)i).Name == d) ?? items.AddFolder(d, null)).ProjectItems;
+                items.AddFromFile(f);
+            }
             Object = new VSProjectModel();
             foreach (XElement r in all("Reference"))
             {
@@ -53,7 +59,7 @@ namespace DevEnv
 
         public CodeModelInfo CodeModel
         {
-            get { return new CodeModelInfo(vb ? CodeModelInfo.VB : CodeModelInfo.CSharp, ProjectItems.List.Cast<ProjectItemModel>().Select(i => i.Doc).ToArray()); }
+            get { return new CodeModelInfo(vb ? CodeModelInfo.VB : CodeModelInfo.CSharp, ProjectItems.Files.Select(i => i.Doc).ToArray()); }
         }
     }
 }

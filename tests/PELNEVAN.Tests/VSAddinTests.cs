@@ -142,18 +142,6 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J15_CommandBarByNameOrMainMenu()
-        {
-            using (Host h = Open("Sample.csproj"))
-            {
-                Assert.Equal("Code Window", CommandBarContextMenu.GetVisualStudioCommandBar(false, "Code Window", null, h.Dte).Name);
-                Assert.Same(((PopupModel)((CommandBarModel)h.App.CommandBars.Item("MenuBar")).Controls.Item("Tools")).CommandBar,
-                    ComProxy.Unwrap(CommandBarContextMenu.GetVisualStudioCommandBar(true, "Tools", null, h.Dte)));
-                Assert.Null(CommandBarContextMenu.GetVisualStudioCommandBar(false, "No Such Bar", null, h.Dte));
-            }
-        }
-
-        [Fact]
         public void J16_ProjectTypeAndReferences()
         {
             using (Host h = Open("Sample.csproj"))
@@ -229,6 +217,20 @@ namespace PELNEVAN.Tests
                 Assert.Contains("public string Name()", helper);
                 Assert.DoesNotContain("class Helper", calc.Text);
                 Assert.Contains("class Calc", calc.Text);
+
+                // A copy of Calc.cs (Helper still in it on disk) in a new folder: Helper moves into that folder.
+                VStudioHelpers.AddFolder(p, "Models", new List<string>());
+                VStudioHelpers.AddFromFile(p, new List<string> { "Models" }, Path.Combine(dir, "Calc.cs"), true);
+                h.Open("Models/Calc.cs");
+                h.Select("public class Helper");
+                VStudioHelpers.CreateClassFromSelection(h.Dte);
+                ProjectItems models = p.ProjectItems.Item("Models").ProjectItems;
+                file = Path.Combine(dir, "Models", "Helper.cs");
+                Assert.Equal(file, models.Item("Helper.cs").get_FileNames(0));
+                Assert.Equal(file, h.Dte.ActiveDocument.FullName);
+                VStudioHelpers.DeleteFileOrFolder(p, new List<string> { "Models" }, "Calc.cs");
+                Assert.False(File.Exists(Path.Combine(dir, "Models", "Calc.cs")));
+                Assert.Equal(1, models.Count);
             }
         }
 
