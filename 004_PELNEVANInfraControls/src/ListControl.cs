@@ -13,16 +13,16 @@ namespace PELNEVAN.Infra.Controls
 {
     /// <summary>
     /// Paints ListItemControls top to bottom and passes the mouse to them. One item is selected at
-    /// a time; the option box is shown under it.
+    /// a time; the option box is shown under it. The list scrolls vertically when its items are
+    /// taller than it.
     /// </summary>
-    public class ListControl : Control
+    public class ListControl : ScrollableControl
     {
         #region Nested Types
 
         public enum SortBy
         {
-            None,
-            Text
+            None
         }
 
         #endregion
@@ -71,6 +71,7 @@ namespace PELNEVAN.Infra.Controls
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint
                 | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
             this.BackColor = SystemColors.Window;
+            this.AutoScroll = true;
             this.defaultItemStyle.Font = this.Font;
             this.defaultItemStyle.ForeColor = SystemColors.WindowText;
             this.defaultItemSelectedStyle.BackColor = Color.FromArgb(205, 230, 247);
@@ -253,7 +254,7 @@ namespace PELNEVAN.Infra.Controls
         /// <summary>
         /// Places the visible items top to bottom at the list's width. The selected item is as
         /// high as its text when SelectedAutoHeight is set, and the option box (when it has
-        /// options) follows it.
+        /// options) follows it. Rectangles are unscrolled; the total height is the scroll height.
         /// </summary>
         private void ArrangeItems()
         {
@@ -268,7 +269,7 @@ namespace PELNEVAN.Infra.Controls
                 {
                     continue;
                 }
-                item.Rectangle = new Rectangle(0, y, this.Width, ROW_HEIGHT);
+                item.Rectangle = new Rectangle(0, y, this.DisplayRectangle.Width, ROW_HEIGHT);
                 if (item.Selected && this.SelectedAutoHeight)
                 {
                     item.Height = Math.Max(ROW_HEIGHT, item.GetTextHeight(measureGraphics) + 6);
@@ -278,10 +279,11 @@ namespace PELNEVAN.Infra.Controls
                 {
                     int height = optionBox.Height > 0 ? optionBox.Height
                         : optionBox.Style.Font.Height + 4 * OPTION_MARGIN;
-                    optionBoxRect = new Rectangle(0, y, optionBox.Width > 0 ? optionBox.Width : this.Width, height);
+                    optionBoxRect = new Rectangle(0, y, optionBox.Width > 0 ? optionBox.Width : this.DisplayRectangle.Width, height);
                     y += height;
                 }
             }
+            this.AutoScrollMinSize = new Size(0, y);
             this.Invalidate();
         }
 
@@ -313,9 +315,21 @@ namespace PELNEVAN.Infra.Controls
             return items.Find(delegate(ListItemControl item) { return item.Visible && item.IsPointIn(p); });
         }
 
-        protected override void OnSizeChanged(EventArgs e)
+        /// <summary>
+        /// A point on the control moved by the scroll position into the items' coordinates.
+        /// </summary>
+        private Point Unscrolled(Point p)
         {
-            base.OnSizeChanged(e);
+            return new Point(p.X - this.AutoScrollPosition.X, p.Y - this.AutoScrollPosition.Y);
+        }
+
+        /// <summary>
+        /// Runs on a resize and when the scroll height changes, after the base has shown or hidden
+        /// the scroll bar, so the items take the width it leaves.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
             ArrangeItems();
         }
 
@@ -326,7 +340,7 @@ namespace PELNEVAN.Infra.Controls
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            ListItemControl hit = GetItemAt(e.Location);
+            ListItemControl hit = GetItemAt(Unscrolled(e.Location));
             foreach (ListItemControl item in items.ToArray())
             {
                 item.HighLighted = item == hit;
@@ -357,19 +371,20 @@ namespace PELNEVAN.Infra.Controls
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (optionBoxRect.Contains(e.Location))
+            Point p = Unscrolled(e.Location);
+            if (optionBoxRect.Contains(p))
             {
                 Rectangle[] rects = GetOptionRectangles();
                 for (int i = 0; i < rects.Length; i++)
                 {
-                    if (rects[i].Contains(e.Location))
+                    if (rects[i].Contains(p))
                     {
                         OnOptionBoxItemClicked(optionBox.Items[i]);
                     }
                 }
                 return;
             }
-            ListItemControl hit = GetItemAt(e.Location);
+            ListItemControl hit = GetItemAt(p);
             if (hit != null)
             {
                 hit.OnMouseDown(e);
@@ -390,10 +405,13 @@ namespace PELNEVAN.Infra.Controls
                     SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.Top);
                 return;
             }
+            // Items are laid out unscrolled; the scroll position moves the whole drawing.
+            g.TranslateTransform(this.AutoScrollPosition.X, this.AutoScrollPosition.Y);
+            Rectangle clip = new Rectangle(Unscrolled(e.ClipRectangle.Location), e.ClipRectangle.Size);
             foreach (ListItemControl item in items)
             {
                 Rectangle r = item.Rectangle;
-                if (item.Visible && r.Width > 0 && r.Height > 0 && r.IntersectsWith(e.ClipRectangle))
+                if (item.Visible && r.Width > 0 && r.Height > 0 && r.IntersectsWith(clip))
                 {
                     // Each item is clipped to its own row, so a long text cannot spill over.
                     GraphicsState state = g.Save();
@@ -420,7 +438,8 @@ namespace PELNEVAN.Infra.Controls
             {
                 g.DrawRectangle(SystemPens.ControlDark, rects[i]);
                 TextRenderer.DrawText(g, optionBox.Items[i].Text, style.Font, rects[i], style.ForeColor,
-                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter
+                    | TextFormatFlags.PreserveGraphicsTranslateTransform);
             }
         }
 

@@ -24,7 +24,7 @@ namespace PELNEVAN.Infra.Controls
 
         #region Private Fields
 
-        private RibbonTabItemCollection items;
+        private ItemCollection<RibbonTabItem> items;
         private RibbonTabItem selectedTab;
         private int topMargin = 0;
         private System.ComponentModel.IContainer components = null;
@@ -35,7 +35,7 @@ namespace PELNEVAN.Infra.Controls
 
         public RibbonTabControl()
         {
-            this.items = new RibbonTabItemCollection(this.OnTabAdded, this.OnTabRemoved);
+            this.items = new ItemCollection<RibbonTabItem>(this.OnTabAdded, this.OnTabRemoved);
             InitializeComponent();
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint
                 | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
@@ -46,7 +46,7 @@ namespace PELNEVAN.Infra.Controls
         #region Properties
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public RibbonTabItemCollection Items
+        public ItemCollection<RibbonTabItem> Items
         {
             get { return items; }
         }

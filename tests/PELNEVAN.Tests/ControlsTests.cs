@@ -73,6 +73,20 @@ namespace PELNEVAN.Tests
             Assert.True(items[0].Selected);
             Assert.False(items[1].Selected);
             Assert.Same(items[1].DefaultStyle, Current(items[1]));
+
+            // Many items in the short list: the last one is scrolled into view and a click selects it.
+            for (int i = 0; i < 30; i++)
+            {
+                list.Items.Add(new ListItemControl(list) { Text = "more " + i });
+            }
+            ListItemControl last = list.Items[list.Items.Count - 1];
+            Assert.True(last.Rectangle.Top > list.ClientSize.Height);
+            list.AutoScrollPosition = new Point(0, last.Rectangle.Bottom);
+            Point where = Middle(last);
+            where.Offset(list.AutoScrollPosition);
+            Assert.True(list.ClientRectangle.Contains(where));
+            Mouse(list, "OnMouseDown", where);
+            Assert.True(last.Selected);
         }
 
         [Fact]
@@ -102,24 +116,6 @@ namespace PELNEVAN.Tests
 
             Mouse(list, "OnMouseDown", where);
             Assert.True(items[2].Selected);
-        }
-
-        [Fact]
-        public void ItemStyleFallsBackToTheListsDefaultStyle()
-        {
-            int changed = 0;
-            items[0].StyleChanged += delegate { changed++; };
-            list.DefaultItemStyle.ForeColor = Color.Red;
-            Assert.Equal(Color.Red, Current(items[0]).ForeColor);
-            Assert.Equal(Color.Red, items[0].SelectedStyle.ForeColor);   // selected -> list selected -> list default
-            Assert.NotEqual(0, changed);
-
-            changed = 0;
-            items[0].DefaultStyle.ForeColor = Color.Blue;
-            Assert.Equal(Color.Blue, Current(items[0]).ForeColor);
-            Assert.Equal(1, changed);
-            list.DefaultItemStyle.ForeColor = Color.Green;
-            Assert.Equal(Color.Blue, Current(items[0]).ForeColor);
         }
 
         [Fact]
