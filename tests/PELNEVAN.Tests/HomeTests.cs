@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using PELNEVAN.CS.UI.CodeSearchWS;
+using PELNEVAN.CS.UI.Forms;
 using PELNEVAN.CS.UI.Home;
 using PELNEVAN.Infra.Controls;
 using ListControl = PELNEVAN.Infra.Controls.ListControl;
@@ -149,6 +150,27 @@ namespace PELNEVAN.Tests
             F<Button>(chat, "btnClose").PerformClick();
             Assert.True(Home.Visible);
             Assert.False(chat.Visible);
+        }
+
+        [Fact]
+        public void J13_Chat_WriteSendsThroughChatForm_ChatShowsMessage_AuthorSeesIt()
+        {
+            Request(ann, "Need a parser");
+            Login("bob");
+            Option(Requests, "Need a parser", "Chat");
+            ChatControl chat = F<ChatControl>(home, "chatControl1");
+            F<Button>(chat, "btnWrite").PerformClick();
+            ChatForm frm = Application.OpenForms.OfType<ChatForm>().Single();
+            F<TextBox>(frm, "txtSubject").Text = "Offer";
+            F<TextBox>(frm, "txtMessage").Text = "I can do it";
+            F<Button>(frm, "btnSend").PerformClick();
+            Assert.True(frm.IsDisposed);
+            Assert.EndsWith("Offer\r\nI can do it\r\n\r\n", F<TextBox>(chat, "txtMessages").Text);
+
+            F<Button>(chat, "btnClose").PerformClick();
+            Login("ann");
+            Option(Requests, "Need a parser", "Chat");
+            Assert.Contains("I can do it", F<TextBox>(chat, "txtMessages").Text);
         }
 
         [Fact]

@@ -5,8 +5,8 @@ using PELNEVAN.CS.UI.CodeSearchWS;
 namespace SeldeRel.ChatClient
 {
     /// <summary>
-    /// Shows one conversation of a code request: its title, its messages, and Refresh and Close
-    /// buttons that ask the owner to fetch newer messages or to close the view.
+    /// Shows one conversation of a code request: its title, its messages, and Write, Refresh and
+    /// Close buttons that ask the owner to write a message, to fetch newer messages or to close the view.
     /// </summary>
     public class ChatControl : System.Windows.Forms.UserControl
     {
@@ -19,6 +19,10 @@ namespace SeldeRel.ChatClient
         /// Occurs when the user closes the chat
         /// </summary>
         public event EventHandler CloseRequest;
+        /// <summary>
+        /// Occurs when the user asks to write a message
+        /// </summary>
+        public event EventHandler WriteRequest;
         #endregion
 
         #region MyVariables
@@ -83,6 +87,14 @@ namespace SeldeRel.ChatClient
         #endregion
 
         #region Events
+        private void btnWrite_Click(object sender, EventArgs e)
+        {
+            if (this.WriteRequest != null)
+            {
+                this.WriteRequest(this, EventArgs.Empty);
+            }
+        }
+
         private void btnRefresh_Click(object sender, EventArgs e)
         {
             if (this.RefreshRequest != null)
@@ -107,6 +119,7 @@ namespace SeldeRel.ChatClient
         private System.Windows.Forms.Panel pnlButtons;
         private System.Windows.Forms.Button btnRefresh;
         private System.Windows.Forms.Button btnClose;
+        private System.Windows.Forms.Button btnWrite;
 
         protected override void Dispose(bool disposing)
         {
@@ -124,6 +137,7 @@ namespace SeldeRel.ChatClient
             this.pnlButtons = new System.Windows.Forms.Panel();
             this.btnRefresh = new System.Windows.Forms.Button();
             this.btnClose = new System.Windows.Forms.Button();
+            this.btnWrite = new System.Windows.Forms.Button();
             this.pnlButtons.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -153,6 +167,7 @@ namespace SeldeRel.ChatClient
             // 
             this.pnlButtons.Controls.Add(this.btnRefresh);
             this.pnlButtons.Controls.Add(this.btnClose);
+            this.pnlButtons.Controls.Add(this.btnWrite);
             this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.pnlButtons.Location = new System.Drawing.Point(0, 270);
             this.pnlButtons.Name = "pnlButtons";
@@ -178,6 +193,16 @@ namespace SeldeRel.ChatClient
             this.btnClose.TabIndex = 1;
             this.btnClose.Text = "Close";
             this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
+            // 
+            // btnWrite
+            // 
+            this.btnWrite.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnWrite.Location = new System.Drawing.Point(20, 4);
+            this.btnWrite.Name = "btnWrite";
+            this.btnWrite.Size = new System.Drawing.Size(75, 23);
+            this.btnWrite.TabIndex = 2;
+            this.btnWrite.Text = "Write";
+            this.btnWrite.Click += new System.EventHandler(this.btnWrite_Click);
             // 
             // ChatControl
             // 

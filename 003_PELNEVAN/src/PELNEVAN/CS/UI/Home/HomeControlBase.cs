@@ -35,6 +35,10 @@ namespace PELNEVAN.CS.UI.Home
         private HomeControl homeControl1;
         private SeldeRel.ChatClient.ChatControl chatControl1;
         private object refreshLock = new object();
+        /// <summary>
+        /// The code request the chat view shows
+        /// </summary>
+        private CodeRequest chatRequest;
         private System.ComponentModel.IContainer components = null;
         #endregion
         #region Constructor
@@ -76,9 +80,44 @@ namespace PELNEVAN.CS.UI.Home
                 {
                     session = cr.Conversations[0];
                 }
+                chatRequest = cr;
                 chatControl1.Title = cr.DisplayName;
                 chatControl1.Session = session;
                 ShowView(View.Chat);
+            }
+        }
+
+        /// <summary>
+        /// Opens the chat form on the request shown and on the chat's conversation (null when there
+        /// is none yet).
+        /// </summary>
+        private void chatControl1_WriteRequest(object sender, EventArgs e)
+        {
+            PELNEVAN.CS.UI.Forms.ChatForm frm = new PELNEVAN.CS.UI.Forms.ChatForm();
+            frm.Tag = chatRequest;
+            frm.RequestId = chatRequest.Id;
+            frm.Session = chatControl1.Session;
+            frm.SendMessage += frm_SendMessage;
+            frm.SendMessage += frm_MessageSent;
+            frm.Show();
+        }
+
+        /// <summary>
+        /// After a send, a first message's conversation becomes the chat's session; Refresh then
+        /// brings the message in.
+        /// </summary>
+        private void frm_MessageSent(object sender, ConversationMessageEventArgs e)
+        {
+            if (e.SentToServer)
+            {
+                if (chatControl1.Session == null)
+                {
+                    MessageSession session = new MessageSession();
+                    session.SessionId = e.MessageId;
+                    session.Items = new TGMessage[0];
+                    chatControl1.Session = session;
+                }
+                this.chatControl1_RefreshRequest(this, EventArgs.Empty);
             }
         }
 
@@ -166,33 +205,21 @@ namespace PELNEVAN.CS.UI.Home
         }
 
         /// <summary>
-        /// Fetches the session's messages newer than the last one held, page by page, and adds them.
+        /// Fetches the session's messages newer than the last one held and adds them.
         /// </summary>
         private void chatControl1_RefreshRequest(object sender, EventArgs e)
         {
             MessageSession session = this.chatControl1.Session;
-            if (session == null)
+            if (session != null)
             {
-                return;
-            }
-            lock (refreshLock)
-            {
-                if (session.Items == null) { session.Items = new TGMessage[0]; }
-                WSResultOfMessagePagingData result;
-                do
+                NavigationInfo navInfo = new NavigationInfo();
+                navInfo.Forward = true;
+                navInfo.LastItem = session.Items.Length > 0 ? session.Items[session.Items.Length - 1].Id : 0;
+                WSResultOfMessagePagingData result = WSUtils.Inst.GetMessages(navInfo, session.SessionId, MessageFilterFlags.None, MessageSourceFlags.All);
+                if (result != null && result.ErrorCode == 0 && result.Data != null)
                 {
-                    NavigationInfo navInfo = new NavigationInfo();
-                    navInfo.NumItems = 20;
-                    navInfo.Forward = true;
-                    navInfo.LastItem = session.Items.Length > 0 ? session.Items[session.Items.Length - 1].Id : 0;
-                    result = WSUtils.Inst.GetMessages(navInfo, session.SessionId, MessageFilterFlags.None, MessageSourceFlags.All);
-                    if (result == null || result.ErrorCode != 0 || result.Data == null)
-                    {
-                        return;
-                    }
                     this.AddItemsToSession(session, result.Data.Items);
                 }
-                while (result.Data.HasMore && result.Data.Items != null && result.Data.Items.Length > 0);
             }
         }
 
@@ -306,6 +333,7 @@ namespace PELNEVAN.CS.UI.Home
             this.chatControl1.Visible = false;
             this.chatControl1.RefreshRequest += new System.EventHandler(this.chatControl1_RefreshRequest);
             this.chatControl1.CloseRequest += new System.EventHandler(this.chatControl1_CloseRequest);
+            this.chatControl1.WriteRequest += new System.EventHandler(this.chatControl1_WriteRequest);
             // 
             // codeRequestResponseControl1
             // 
