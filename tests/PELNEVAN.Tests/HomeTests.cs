@@ -12,6 +12,7 @@ using ListControl = PELNEVAN.Infra.Controls.ListControl;
 using SeldeRel.ChatClient;
 using SeldeRel.WSMethods;
 using Xunit;
+using static PELNEVAN.Tests.WindowTests;
 
 namespace PELNEVAN.Tests
 {
@@ -41,13 +42,6 @@ namespace PELNEVAN.Tests
             svc.Stop();
         }
 
-        static T F<T>(object o, string name)
-        {
-            Type t = o.GetType();
-            while (t.GetField(name, Any) == null) t = t.BaseType;
-            return (T)t.GetField(name, Any).GetValue(o);
-        }
-
         static object Call(object o, string name, params object[] a)
         {
             Type t = o.GetType();
@@ -60,22 +54,6 @@ namespace PELNEVAN.Tests
         {
             Stopwatch sw = Stopwatch.StartNew();
             do { Application.DoEvents(); Thread.Sleep(5); } while (!done() && sw.ElapsedMilliseconds < 5000);
-        }
-
-        /// <summary>Runs act; the MessageBox it opens is closed by a timer and its text returned.</summary>
-        static string Box(Action act)
-        {
-            string text = null;
-            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
-            t.Tick += (s, e) =>
-            {
-                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
-                if (f != null) { t.Stop(); text = f.Text + "|" + F<string>(f, "msgbox_text"); f.Close(); }
-            };
-            t.Start();
-            act();
-            t.Dispose();
-            return text;
         }
 
         HomeControl Home { get { return F<HomeControl>(home, "homeControl1"); } }
@@ -185,15 +163,15 @@ namespace PELNEVAN.Tests
             Assert.True(job.Visible);
             Assert.Equal(other.Id, job.RequestId);
             F<TextBox>(job, "txtComment").Text = "Tomorrow";
-            Assert.Equal("PELNEVAN - Code Search|Thanks for your help.", Box(() => F<Button>(job, "btnAccept").PerformClick()));
+            Assert.Equal("Thanks for your help.", Box(DialogResult.OK, () => F<Button>(job, "btnAccept").PerformClick()));
             Assert.True(Home.Visible);
             // The request is still selected; the server answers 10 to a repeated bid, which counts as accepted.
             Call(Requests, "OnOptionBoxItemClicked", Requests.OptionBox.Items.First(o => o.Text == "Help"));
-            Assert.Equal("PELNEVAN - Code Search|Thanks for your help.", Box(() => F<Button>(job, "btnAccept").PerformClick()));
+            Assert.Equal("Thanks for your help.", Box(DialogResult.OK, () => F<Button>(job, "btnAccept").PerformClick()));
             Assert.Equal(10, svc.BidJob(bob, new BidJobData { RequestId = other.Id }).ErrorCode);
 
             Option(Requests, "My own", "Help");
-            Assert.Equal("PELNEVAN - Code Search|Sorry. Error accepting your help.", Box(() => F<Button>(job, "btnAccept").PerformClick()));
+            Assert.Equal("Sorry. Error accepting your help.", Box(DialogResult.OK, () => F<Button>(job, "btnAccept").PerformClick()));
             Assert.True(job.Visible);
             F<Button>(job, "btnClose").PerformClick();
             Assert.True(Home.Visible);
