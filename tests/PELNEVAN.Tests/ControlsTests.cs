@@ -165,7 +165,7 @@ namespace PELNEVAN.Tests
             Assert.False(search.Visible || search.Selected);
 
             tabs.Items.Remove(home);
-            Assert.Equal(1, tabs.Items.Count);
+            Assert.Single(tabs.Items);
             Assert.False(tabs.Controls.Contains(home));
             Assert.Same(search, tabs.SelectedTab);
             Assert.True(search.Visible);
