@@ -33,7 +33,7 @@ namespace DevEnv
             {
                 // Folder\File.cs is listed under the folder's item.
                 ProjectItemList items = ProjectItems;
-                foreach (string d in System.IO.Path.GetDirectoryName(f).Substring(dir.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (string d in Path.GetDirectoryName(f).Substring(dir.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                     items = ((ProjectItemModel)items.List.Find(i => ((ProjectItemModel)i).Name == d) ?? items.AddFolder(d, null)).ProjectItems;
                 items.AddFromFile(f);
             }

@@ -1,4 +1,3 @@
-using System;
 using PELNEVAN.CS.UI.CodeSearchWS;
 using PELNEVAN.Infra.Controls;
 using SeldeRel.WSMethods;
