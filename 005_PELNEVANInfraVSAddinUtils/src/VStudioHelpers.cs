@@ -643,11 +643,13 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         }
 
         private static string[] GetDeltaPath(string source, string dest) {
-            // The remainder is what dest has beyond source, folder names kept as they are. For
-            // example, source "C:\Proj" and dest "C:\Proj\Installer\Wix" give {"Installer", "Wix"}.
-            string part = dest.Replace(source, "");
+            // The remainder is what dest has beyond source. The comparison ignores case because
+            // both sides are lowered. For example, source "C:\Proj" and dest
+            // "c:\proj\Installer\Wix" give {"installer", "wix"}.
+            string part = dest.ToLower().Replace(source.ToLower(), "");
             // Empty entries are removed, so the leading separator and a dest equal to source
-            // produce no folder names. An empty array means the project root.
+            // produce no folder names. An empty array means the project root. Mono's paths
+            // use "/", so that separator splits too.
             return part.Split(new string[] { "\\", "/" }, StringSplitOptions.RemoveEmptyEntries);
         }
 

@@ -21,7 +21,7 @@ namespace DevEnv
         {
             if (index is int) return List[(int)index - 1];
             foreach (object o in List)
-                if (KeyOf(o) == (string)index)
+                if (string.Equals(KeyOf(o), (string)index, StringComparison.OrdinalIgnoreCase))
                     return o;
             throw new ArgumentException("No item " + index);
         }
