@@ -139,11 +139,15 @@ namespace PELNEVAN.Tests
             ChatControl chat = F<ChatControl>(home, "chatControl1");
             F<Button>(chat, "btnWrite").PerformClick();
             ChatForm frm = Application.OpenForms.OfType<ChatForm>().Single();
+            long sentId = 0;
+            frm.SendMessage += (s, e) => sentId = e.MessageId;
             F<TextBox>(frm, "txtSubject").Text = "Offer";
             F<TextBox>(frm, "txtMessage").Text = "I can do it";
             F<Button>(frm, "btnSend").PerformClick();
             Assert.True(frm.IsDisposed);
             Assert.EndsWith("Offer\r\nI can do it\r\n\r\n", F<TextBox>(chat, "txtMessages").Text);
+            // The event carries the server's message id, not the conversation's.
+            Assert.Equal(chat.Session.Items.Single().Id, sentId);
 
             F<Button>(chat, "btnClose").PerformClick();
             Login("ann");

@@ -44,8 +44,12 @@ namespace PELNEVAN.Tests
 				Assert.Equal("2.0.0.0", vi.Version);
 				Assert.Equal(new[] { "Addin.dll", "Same.txt" }, vi.Files.Select(f => f.Name));
 				File.WriteAllText(Path.Combine(update, "Addin.dll"), "tampered");
-				new Updater(addin, "Addin.dll").DoUpdate(vi);
+				Updater failing = new Updater(addin, "Addin.dll");
+				string status = null;
+				failing.StatusChanged += (s, e) => status = e.Status;
+				failing.DoUpdate(vi);
 				Assert.Equal("old", File.ReadAllText(Path.Combine(addin, "Addin.dll")));
+				Assert.StartsWith("update failed", status);
 
 				new Updater(addin, "Addin.dll").DoUpdate(WS.GetVersionInfo().Data);
 				Assert.Equal("tampered", File.ReadAllText(Path.Combine(addin, "Addin.dll")));

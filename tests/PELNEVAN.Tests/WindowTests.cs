@@ -260,6 +260,7 @@ namespace PELNEVAN.Tests
             File.WriteAllText(Path.Combine(upd, "a.txt"), "new");
             File.WriteAllText(Path.Combine(addin, "b.txt"), "same");
             File.WriteAllText(Path.Combine(upd, "b.txt"), "same");
+            File.WriteAllText(Path.Combine(upd, "c.txt"), "added");
             ws.Version = "1.2.0.0";
             ws.UpdateDir = upd;
             Common.Inst.AddinPath = Path.Combine(addin, "PELNEVAN.dll");
@@ -269,10 +270,11 @@ namespace PELNEVAN.Tests
             Login("ann", "pw");
             Assert.Equal("1.2.0.0", newer);
             // The update runs on a pool thread, until it clears gettingVersion.
-            for (int i = 0; i < 200 && (File.ReadAllText(Path.Combine(addin, "a.txt")) != "new" || W<bool>("gettingVersion")); i++)
+            for (int i = 0; i < 200 && (File.ReadAllText(Path.Combine(addin, "a.txt")) != "new" || W<int>("gettingVersion") != 0); i++)
                 Pump(25);
             Assert.Equal("new", File.ReadAllText(Path.Combine(addin, "a.txt")));
             Assert.Equal("same", File.ReadAllText(Path.Combine(addin, "b.txt")));
+            Assert.Equal("added", File.ReadAllText(Path.Combine(addin, "c.txt")));
             Directory.Delete(root, true);
         }
 
@@ -306,6 +308,10 @@ namespace PELNEVAN.Tests
             list.Click(topics.rect);
             Assert.Equal(new[] { 1 }, list.SelectedItems);
             list.Refresh();
+            list.Click(network.rect);
+            Assert.Equal(new[] { 1, 202 }, list.SelectedItems);
+            // Closed, the group's children are hidden: a click where one was changes nothing.
+            list.Click(topics.imgRect);
             list.Click(network.rect);
             Assert.Equal(new[] { 1, 202 }, list.SelectedItems);
         }

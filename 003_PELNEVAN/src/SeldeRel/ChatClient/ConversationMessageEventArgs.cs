@@ -12,6 +12,7 @@ namespace SeldeRel.ChatClient
         public string Message { get; set; }
         public bool SentToServer { get; set; }
         public long MessageId { get; set; }
+        public long ConversationId { get; set; }
         #endregion
     }
 }

@@ -283,15 +283,17 @@ namespace SeldeRel.WSMethods
 		/// </summary>
 		private void ws_GetCodeRequestCompleted(object sender, GetCodeRequestCompletedEventArgs e)
 		{
-			if (getCodeRequestCompleted != null)
-				getCodeRequestCompleted(this, e);
+			GetCodeRequestCompletedEventHandler handler = getCodeRequestCompleted;
+			if (handler != null)
+				handler(this, e);
 		}
 
 
 		private void ws_GetFavoritesCompleted(object sender, GetFavoritesCompletedEventArgs e)
 		{
-			if (getFavoritesCompleted != null)
-				getFavoritesCompleted(this, e);
+			GetFavoritesCompletedEventHandler handler = getFavoritesCompleted;
+			if (handler != null)
+				handler(this, e);
 		}
 
 
@@ -354,8 +356,9 @@ namespace SeldeRel.WSMethods
 
 		private void OnSessionCreated()
 		{
-			if (sessionCreated != null)
-				sessionCreated(this, EventArgs.Empty);
+			EventHandler handler = sessionCreated;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -667,8 +670,9 @@ namespace SeldeRel.WSMethods
 
 		protected virtual void OnSessionExpired()
 		{
-			if (sessionExpired != null)
-				sessionExpired(this, EventArgs.Empty);
+			EventHandler handler = sessionExpired;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
 		}
 	}
 }

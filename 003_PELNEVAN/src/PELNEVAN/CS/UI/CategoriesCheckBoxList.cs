@@ -251,9 +251,9 @@ namespace PELNEVAN.CS.UI
 						break;
 					}
 				}
-				// Children are hit-tested even when their group is closed, using the rectangles
-				// from the last layout in which the group was open.
-				if (!refreshNeeded)
+				// Children are hit-tested only while their group is open, because a closed group's
+				// children keep the rectangles of the last layout in which it was open.
+				if (!refreshNeeded && item.IsOpen)
 				{
 					for (int i = 0; i < items[item].Count; i++)
 					{

@@ -34,7 +34,7 @@ namespace PELNEVAN.CS.UI
         /// With this false, the constructor removes the Chat tab and no ChatCtrl is created.
         /// </summary>
         private bool showChat = false;
-        private bool gettingVersion = false;
+        private int gettingVersion = 0;
 
         private OnCodeSelectedEventHandler codeSelectedRequest;
         
@@ -365,13 +365,13 @@ namespace PELNEVAN.CS.UI
         
         private void GetNewVersionInfo(object state)
         {
-            // While one update check runs, further version notifications return at once. The
-            // finally block clears the flag, so a failed check does not block later ones.
-            if (gettingVersion)
+            // While one update check runs, further version notifications return at once; the flag
+            // is tested and set in one step. The finally block clears the flag, so a failed check
+            // does not block later ones.
+            if (Interlocked.Exchange(ref gettingVersion, 1) == 1)
             {
                 return;
             }
-            gettingVersion = true;
             try
             {
                 string version = state as string;
@@ -397,7 +397,7 @@ namespace PELNEVAN.CS.UI
             }
             finally
             {
-                gettingVersion = false;
+                gettingVersion = 0;
             }
         }
 
@@ -410,6 +410,10 @@ namespace PELNEVAN.CS.UI
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                WSUtils.Inst.SessionExpired -= new EventHandler(Inst_SessionExpired);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

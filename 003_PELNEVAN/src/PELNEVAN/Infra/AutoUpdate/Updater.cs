@@ -61,6 +61,7 @@ namespace PELNEVAN.Infra.AutoUpdate
         {
             Guid guid = Guid.NewGuid();
             DirectoryInfo newVersionFilesDir = null;
+            bool keepBackup = false;
             WriteToLog("Starting update...");
             RaiseStatusChanged("Starting update");
             try
@@ -93,6 +94,8 @@ namespace PELNEVAN.Infra.AutoUpdate
 
                     //Backup the old files
                     CreateBackup(filesToBackup.ToArray());
+                    //Until the files are all copied, the backup is kept for a restore
+                    keepBackup = true;
 
                     //Update files
                     string source = newVersionFilesDir.FullName;
@@ -101,6 +104,7 @@ namespace PELNEVAN.Infra.AutoUpdate
                     //If we are here update is done, so we need to remove backup files
                     WriteToLog("Cleaning backup files...");
                     RemoveBackupFiles();
+                    keepBackup = false;
                 }
                 else
                 {
@@ -118,7 +122,10 @@ namespace PELNEVAN.Infra.AutoUpdate
             }
             finally
             {
-                DeleteDirectory(baseBackupDirPath);
+                if (!keepBackup)
+                {
+                    DeleteDirectory(baseBackupDirPath);
+                }
                 if (newVersionFilesDir != null)
                 {
                     DeleteDirectory(newVersionFilesDir.FullName);
@@ -142,7 +149,8 @@ namespace PELNEVAN.Infra.AutoUpdate
 
                     var fullPath = Path.Combine(dirPath, relPath);
                     WriteToLog("Copying file: " + file.FullName + " to " + fullPath);
-                    CopyFile(file.FullName, fullPath, true, true);
+                    if (!CopyFile(file.FullName, fullPath, true, true))
+                        throw new IOException("Copy failed -> " + fullPath);
                 }
 
             }
@@ -177,6 +185,11 @@ namespace PELNEVAN.Infra.AutoUpdate
                             }
 
                         }
+                        else
+                        {
+                            //A file new to this version has nothing to back up
+                            filesToRetrieve.Add(fi);
+                        }
                     }
 
                     if (filesToRetrieve.Count > 0)
@@ -187,6 +200,7 @@ namespace PELNEVAN.Infra.AutoUpdate
             }
             catch (Exception ex)
             {
+                throw;
             }
             return null;
         }

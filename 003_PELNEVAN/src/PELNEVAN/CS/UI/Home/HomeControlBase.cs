@@ -113,7 +113,7 @@ namespace PELNEVAN.CS.UI.Home
                 if (chatControl1.Session == null)
                 {
                     MessageSession session = new MessageSession();
-                    session.SessionId = e.MessageId;
+                    session.SessionId = e.ConversationId;
                     session.Items = new TGMessage[0];
                     chatControl1.Session = session;
                 }
@@ -153,7 +153,8 @@ namespace PELNEVAN.CS.UI.Home
                     // message in a new conversation picks up the id it was given.
                     msg.SessionId = result.Data.ConversationId;
                     e.SentToServer = true;
-                    e.MessageId = msg.SessionId;
+                    e.MessageId = msg.Id;
+                    e.ConversationId = msg.SessionId;
 
                 }
             }
