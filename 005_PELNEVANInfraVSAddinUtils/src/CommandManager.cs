@@ -197,7 +197,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                 // connect decides what AddInFullpath and ApplicationObject return.
                 version = _applicationObject.Version;
                 edition = _applicationObject.Edition;
-                fullpath = _applicationObject.FullName;
+                fullpath = GetType().Assembly.Location;
                 // At startup only the commands are created; the menus are installed later by
                 // OnStartupComplete once the IDE has finished loading.
                 if (connectMode == ext_ConnectMode.ext_cm_Startup)

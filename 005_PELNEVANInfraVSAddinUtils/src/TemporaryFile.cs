@@ -56,10 +56,11 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         /// </summary>
         private void Create(string path)
         {
-            FilePath = path;
             // The stream is closed at once, so no handle stays open and an external tool can open,
-            // write or replace the empty file.
-            using (File.Create(FilePath)) {}
+            // write or replace the empty file. The path is stored only once the file exists, so a
+            // failed create leaves the finalizer nothing to delete.
+            using (File.Create(path)) {}
+            FilePath = path;
         }
 
         /// <summary>
@@ -68,11 +69,13 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         private void Delete()
         {
             // A null FilePath marks the file as already deleted, so calling Dispose twice, or
-            // Dispose and then the finalizer, deletes only once.
+            // Dispose and then the finalizer, deletes only once. It is cleared before the delete,
+            // so a delete that throws in Dispose is not tried again by the finalizer.
             if (FilePath == null)
                 return;
-            File.Delete(FilePath);
+            string path = FilePath;
             FilePath = null;
+            File.Delete(path);
         }
 
         #endregion

@@ -252,9 +252,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                 if (currentFunction == null && currentProperty == null)
                     return false;
 
-                // Dereferences both elements, so a null in either one lands in the catch and gives
-                // false.
-                if (currentFunction.FullName == string.Empty && currentProperty.FullName == string.Empty)
+                // A null element counts as one with an empty name, so a caret in a property
+                // (no function) still gives true.
+                if ((currentFunction == null || currentFunction.FullName == string.Empty) && (currentProperty == null || currentProperty.FullName == string.Empty))
                     return false;
 
                 return true;
@@ -275,9 +275,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             Window currentWindow = app.ActiveWindow;
             Document currentDocument = app.ActiveDocument;
 
-            // True when the window is a designer or the document has no project item or no code
-            // model; Perform stops in each of these cases.
-            return ((currentWindow.Type == vsWindowType.vsWindowTypeDesigner || currentDocument.ProjectItem == null)
+            // True when the window is a designer, no document is open, or the document has no
+            // project item or no code model; Perform stops in each of these cases.
+            return ((currentWindow.Type == vsWindowType.vsWindowTypeDesigner || currentDocument == null || currentDocument.ProjectItem == null)
                     || (currentDocument.ProjectItem.FileCodeModel == null));
         }
     }

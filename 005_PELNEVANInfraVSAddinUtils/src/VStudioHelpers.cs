@@ -371,7 +371,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             }
             catch (Exception ex) {
             }
-            return true;
+            return false;
         }
         /// <summary>
         /// Activate makes the target document current before the command runs, because
@@ -402,7 +402,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                 // The file is opened first, so that the sort command acts on it as the active
                 // document. A null path sorts the current active document.
                 if (filePath != null) {
-                    VStudioHelpers.OpenDocument(dte, filePath);
+                    if (!VStudioHelpers.OpenDocument(dte, filePath)) {
+                        return;
+                    }
                 }
                 RemoveAndSort(dte);
             }
@@ -582,9 +584,10 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             // The new file text is laid out in order: the using lines, a blank
                             // line, the first line of the namespace with an opening brace, the
                             // class text, and then a closing brace. The braces are added only when
-                            // a namespace line was found.
+                            // a namespace line was found; a brace that ends that line already is
+                            // trimmed off first, so only one opening brace is written.
                             String namespacePart = classNamespaceName + System.Environment.NewLine + 
-                                (!String.IsNullOrEmpty(usingText) ? usingText +" { " : "")+ System.Environment.NewLine + 
+                                (!String.IsNullOrEmpty(usingText) ? usingText.TrimEnd(' ', '\t', '\r', '\n', '{') +" { " : "")+ System.Environment.NewLine + 
                                 
                                 GetCodeElementText(vsClass) + System.Environment.NewLine + (!String.IsNullOrEmpty(usingText) ? " } " : "")+ System.Environment.NewLine;
 

@@ -17,7 +17,7 @@ namespace PELNEVAN.Tests
     /// <summary>J15-J18: PELNEVAN.Infra.VS.AddinUtils with the Visual Studio stand-in (stubs/DevEnv) as host.</summary>
     public class VSAddinTests : IDisposable
     {
-        /// <summary>An add-in with a "CodeSearch" popup holding Find (needs a selection) and Check (needs a project).</summary>
+        /// <summary>An add-in with a "CodeSearch" popup holding Find (needs a selection), Check (needs a project) and a More popup.</summary>
         public class TestMenus : CommandManager
         {
             public AddinMenuItem Find;
@@ -32,6 +32,9 @@ namespace PELNEVAN.Tests
                 AddinMenuItem check = new AddinMenuItem("Check", "Check");
                 root.AddChild(Find);
                 root.AddChild(check);
+                AddinMenuItem more = new AddinMenuItem("More", "More");
+                more.AddChild(new AddinMenuItem("About", "About"));
+                root.AddChild(more);
                 Find.Click += delegate { Clicked += "Find:" + Find.Tag; };
                 check.Click += delegate { Clicked += "Check"; };
                 cms.Add(new CommandBarContextMenu(GetType().Assembly, _applicationObject, _addInInstance, root, "Code Window"));
@@ -93,7 +96,10 @@ namespace PELNEVAN.Tests
                 bar = ((CommandBarModel)h.App.CommandBars.Item("Code Window")).Controls;
                 PopupModel popup = (PopupModel)Assert.Single(bar.List);
                 Assert.Equal("CodeSearch", popup.Caption);
-                Assert.Equal(new[] { "Find", "Check" }, popup.Controls.List.Cast<ControlModel>().Select(c => c.Caption));
+                // A popup goes after the items before it, and its own items into it.
+                Assert.Equal(new[] { "Find", "Check", "More" }, popup.Controls.List.Cast<ControlModel>().Select(c => c.Caption));
+                Assert.Equal("About", ((ControlModel)((PopupModel)popup.Controls.List[2]).Controls.List.Single()).Caption);
+                Assert.Equal(typeof(TestMenus).Assembly.Location, CommandManager.AddInFullpath);
 
                 h.Select("Twice(Twice(x))");
                 ToolStripItemCollection items = CodeSearchItems(h);
@@ -221,9 +227,13 @@ namespace PELNEVAN.Tests
                 // A copy of Calc.cs (Helper still in it on disk) in a new folder: Helper moves into that folder.
                 VStudioHelpers.AddFolder(p, "Models", new List<string>());
                 VStudioHelpers.AddFromFile(p, new List<string> { "Models" }, Path.Combine(dir, "Calc.cs"), true);
+                // Its namespace line ends with the opening brace: the new file still gets one.
+                string copy = Path.Combine(dir, "Models", "Calc.cs");
+                File.WriteAllText(copy, File.ReadAllText(copy).Replace("namespace Sample\n{", "namespace Sample {"));
                 h.Open("Models/Calc.cs");
                 h.Select("public class Helper");
                 VStudioHelpers.CreateClassFromSelection(h.Dte);
+                Assert.StartsWith("using System;\nusing System.Text;\n\nnamespace Sample { \n    public class Helper\n", h.App.ActiveDocument.Text);
                 ProjectItems models = p.ProjectItems.Item("Models").ProjectItems;
                 file = Path.Combine(dir, "Models", "Helper.cs");
                 Assert.Equal(file, models.Item("Helper.cs").get_FileNames(0));

@@ -312,9 +312,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
                         ctrl.Delete(true);
                     }
 
-                    // Clamps position. With 3 controls, 5 becomes 2. An empty bar always gets 1.
+                    // Clamps position. With 3 controls, 5 becomes 4, the end. An empty bar always gets 1.
                     if (position <= 0) position = 1;
-                    if (position > bar.Controls.Count) position = bar.Controls.Count - 1;
+                    if (position > bar.Controls.Count) position = bar.Controls.Count + 1;
                     if (bar.Controls.Count <= 0) position = 1;
 
                     // The last argument marks the popup as temporary.
@@ -322,6 +322,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
                         (CommandBarPopup)
                         bar.Controls.Add(MsoControlType.msoControlPopup, 1, "", position, true);
                     itemSubMenu.Caption = item.Text;
+                    // The tag is what FindControl above looks for when the menu is installed again.
+                    itemSubMenu.Tag = item.Text;
                     itemSubMenu.TooltipText = item.Tooltip;
                     if (separator)
                         itemSubMenu.BeginGroup = true;
@@ -335,6 +337,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Adding Menu : " + item.Text);
             }
             return null;
         }
@@ -358,7 +361,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
                     // Same clamping as CreatePopupMenu, but against the parent popup's own
                     // controls.
                     if (position <= 0) position = 1;
-                    if (position > p.Controls.Count) position = p.Controls.Count - 1;
+                    if (position > p.Controls.Count) position = p.Controls.Count + 1;
                     if (p.Controls.Count <= 0) position = 1;
 
                     CommandBarPopup itemSubMenu =
@@ -375,8 +378,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
                 }
                 else return null;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Adding Sub-Menu : " + item.Text);
             }
             return null;
         }
