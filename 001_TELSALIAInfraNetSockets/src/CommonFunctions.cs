@@ -292,8 +292,8 @@ namespace TELSALIA.Infra.Net.Sockets
             {
                 string ret = "";
 
-                int devi = (number / 255);
-                int rem = number % 255;
+                int devi = (number / 256);
+                int rem = number % 256;
                 byte[] cb = new byte[2];
 
                 ret += rem.ToString("X2");
@@ -314,7 +314,7 @@ namespace TELSALIA.Infra.Net.Sockets
                 int rem = Convert.ToInt32(s1, 16);
                 int devi = Convert.ToInt32(s2, 16);
 
-                return (ushort)(devi * 255 + rem);
+                return (ushort)(devi * 256 + rem);
             }
             else throw new Exception("muneric id is not well formated");
            

@@ -68,15 +68,17 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void IdIsRemainderAndQuotientOf255()
+        public void IdIsRemainderAndQuotientOf256()
         {
-            Assert.Equal("FE00", CommonFunctions.GetCommandNumberBytes(254));
-            Assert.Equal("0001", CommonFunctions.GetCommandNumberBytes(255));
-            Assert.Equal("FEFF", CommonFunctions.GetCommandNumberBytes(65279));
-            foreach (ushort n in new ushort[] { 0, 254, 255, 256, 65279 })
+            Assert.Equal("FF00", CommonFunctions.GetCommandNumberBytes(255));
+            Assert.Equal("0001", CommonFunctions.GetCommandNumberBytes(256));
+            Assert.Equal("FFFF", CommonFunctions.GetCommandNumberBytes(65535));
+            foreach (ushort n in new ushort[] { 0, 255, 256, 65280, 65535 })
                 Assert.Equal(n, CommonFunctions.GetCommandBytesToNumber(CommonFunctions.GetCommandNumberBytes(n)));
-            // 65280 = 256 * 255 needs 5 hex chars: such ids cannot be framed.
-            Assert.Throws<Exception>(() => CommonFunctions.WrapMessageContent(1, 65280, "x", false));
+            // Every ushort id fits the 4 hex characters of a frame.
+            ushort id;
+            Assert.Equal("x", CommonFunctions.ExtractMessageContent(CommonFunctions.WrapMessageContent(1, 65280, "x", false), out id));
+            Assert.Equal(65280, id);
         }
 
         [Fact] // J2
