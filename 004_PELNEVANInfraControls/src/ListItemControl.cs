@@ -609,7 +609,10 @@ namespace PELNEVAN.Infra.Controls
                 // Paint needs Rectangle set to a non-empty size.
                 this.DrawBackground(g);
                 
-                this.DrawGrip(g, rectGrip, new SolidBrush(gripColor));
+                using (SolidBrush gripBrush = new SolidBrush(gripColor))
+                {
+                    this.DrawGrip(g, rectGrip, gripBrush);
+                }
                 
                 #endregion
                 #region Content
@@ -903,7 +906,7 @@ namespace PELNEVAN.Infra.Controls
             {
                 if (this.currentStyle.BorderWidth > 0)
                 {
-                    using (Pen p = new Pen(new SolidBrush(Color.Black), currentStyle.BorderWidth))
+                    using (Pen p = new Pen(Color.Black, currentStyle.BorderWidth))
                     {
                         e.DrawRectangle(p, r.X, r.Y, r.Width, r.Height);
                     }
