@@ -283,9 +283,8 @@ namespace SeldeRel.WSMethods
 		/// </summary>
 		private void ws_GetCodeRequestCompleted(object sender, GetCodeRequestCompletedEventArgs e)
 		{
-			GetCodeRequestCompletedEventHandler handler = getCodeRequestCompleted;
-			if (handler != null)
-				handler(this, e);
+			if (getCodeRequestCompleted != null)
+				getCodeRequestCompleted(this, e);
 		}
 
 
