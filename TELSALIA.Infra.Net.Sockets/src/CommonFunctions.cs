@@ -42,7 +42,7 @@ namespace TELSALIA.Infra.Net.Sockets
                 data.Add((byte)Constants.MESSAGE_HEADER[i]);
             }
 
-            data.Add(isCompressed? (byte)(char)'1':(byte)(char)'0');
+            data.Add(isCompressed? (byte)'1':(byte)'0');
             
 
             
@@ -50,7 +50,7 @@ namespace TELSALIA.Infra.Net.Sockets
             data.Add(messageType);
 
             //bytes
-            data.Add((statusOk) ? (byte)(char)'1' : (byte)(char)'0');
+            data.Add(statusOk ? (byte)'1' : (byte)'0');
 
             //bytes
             data.Add((byte)bs[0]);
@@ -131,9 +131,9 @@ namespace TELSALIA.Infra.Net.Sockets
 
                     if (messageEndCheckOk)
                     {
-                        isCompressed = (rawContent[2] == (byte)(char)'1');
+                        isCompressed = (rawContent[2] == (byte)'1');
                         messageType = rawContent[3];
-                        status = (rawContent[4] == (byte)(char)'1');
+                        status = (rawContent[4] == (byte)'1');
 
 
                         string cb = "";
