@@ -23,15 +23,15 @@ namespace TELSALIA.Infra.Net.Sockets
         }
 
         public static byte[] WrapMessageContent(byte messageType, ushort msgId, bool statusOk,string content,bool isCompressed) {
-            byte[] cb = Encoding.UTF8.GetBytes(content);
-            return WrapMessageContent(messageType, msgId, statusOk, ref cb, isCompressed);
+            byte[] contentBytes = Encoding.UTF8.GetBytes(content);
+            return WrapMessageContent(messageType, msgId, statusOk, ref contentBytes, isCompressed);
         }
 
         public static byte[] WrapMessageContent(byte messageType, ushort msgId, bool statusOk, ref byte[] content,bool isCompressed)
         {
             List<byte> data = new List<byte>();
-            string bs= CommonFunctions.GetCommandNumberBytes(msgId);
-            ushort techcheck = CommonFunctions.GetCommandBytesToNumber(bs);
+            string idHex= CommonFunctions.GetCommandNumberBytes(msgId);
+            ushort techcheck = CommonFunctions.GetCommandBytesToNumber(idHex);
             if (techcheck != msgId)
             {
                 //invalid 
@@ -53,10 +53,10 @@ namespace TELSALIA.Infra.Net.Sockets
             data.Add(statusOk ? (byte)'1' : (byte)'0');
 
             //bytes
-            data.Add((byte)bs[0]);
-            data.Add((byte)bs[1]);
-            data.Add((byte)bs[2]);
-            data.Add((byte)bs[3]);
+            data.Add((byte)idHex[0]);
+            data.Add((byte)idHex[1]);
+            data.Add((byte)idHex[2]);
+            data.Add((byte)idHex[3]);
 
             data.AddRange(content);
 
@@ -136,13 +136,13 @@ namespace TELSALIA.Infra.Net.Sockets
                         status = (rawContent[4] == (byte)'1');
 
 
-                        string cb = "";
-                        cb += (char)rawContent[5];
-                        cb += (char)rawContent[6];
-                        cb += (char)rawContent[7];
-                        cb += (char)rawContent[8];
+                        string idHex = "";
+                        idHex += (char)rawContent[5];
+                        idHex += (char)rawContent[6];
+                        idHex += (char)rawContent[7];
+                        idHex += (char)rawContent[8];
 
-                        messageId = CommonFunctions.GetCommandBytesToNumber(cb);
+                        messageId = CommonFunctions.GetCommandBytesToNumber(idHex);
 
                         try
                         {
