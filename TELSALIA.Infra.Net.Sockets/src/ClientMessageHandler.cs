@@ -55,10 +55,10 @@ namespace TELSALIA.Infra.Net.Sockets
 
 
                                 //create the event object and send the event
-                                 DataRecievedEventArgs en= new DataRecievedEventArgs(this, current.ToArray());
+                                 DataRecievedEventArgs args= new DataRecievedEventArgs(this, current.ToArray());
 
                                  current.Clear();
-                                 OnNewMessagePending(en);
+                                 OnNewMessagePending(args);
                                  
                                 
                             }
