@@ -10,7 +10,7 @@ namespace TELSALIA.Infra.Net.Sockets
     /// </summary>
    public  class SocketServerExample:SocketServer
     {
-       public SocketServerExample():this((char[]) null) {
+       public SocketServerExample():this(null) {
        }
 
        char[] messageFooter = null;
