@@ -813,11 +813,11 @@ namespace PELNEVAN.Infra.Controls
             this.DrawBeforeText(g, this.rectContectBeforeText);
             Color f = this.currentStyle.ForeColor;
             this.rectText = this.GetTextRectangle();
-            RectangleF rt2 = DrawText(g, this.rectText, font, f, this.GetTextToDraw());
+            RectangleF drawnTextRect = DrawText(g, this.rectText, font, f, this.GetTextToDraw());
             DrawRectangle(g, rectText);
 
-            this.DrawAfterText(g, rt2);
-            DrawRectangle(g, rt2);
+            this.DrawAfterText(g, drawnTextRect);
+            DrawRectangle(g, drawnTextRect);
         }
 
         protected virtual string GetTextToDraw()
