@@ -475,9 +475,9 @@ namespace PELNEVAN.Infra.Controls
         /// </summary>
         protected virtual RectangleF GetGripRectangle()
         {
-            int WIDTH_MARGIN = 2;
-            int HEIGHT_MARGIN = 1;
-            return new RectangleF(thisRect.X + HEIGHT_MARGIN, thisRect.Y + WIDTH_MARGIN, gripWidth, thisRect.Height - WIDTH_MARGIN * 2);
+            int VERTICAL_MARGIN = 2;
+            int HORIZONTAL_MARGIN = 1;
+            return new RectangleF(thisRect.X + HORIZONTAL_MARGIN, thisRect.Y + VERTICAL_MARGIN, gripWidth, thisRect.Height - VERTICAL_MARGIN * 2);
         }
 
         /// <summary>
