@@ -831,8 +831,7 @@ namespace PELNEVAN.Infra.Controls
         /// </summary>
         protected virtual void AdjustTextRectangle(Graphics g, ref RectangleF rect, Font font, int leftOffset)
         {
-            int LEFT_OFFSET = leftOffset;
-            int w = (int)rect.Width - LEFT_OFFSET;
+            int w = (int)rect.Width - leftOffset;
             String txt = this.GetTextToDraw();
             SizeF sz = g.MeasureString(txt, font, w);
 
@@ -840,7 +839,7 @@ namespace PELNEVAN.Infra.Controls
                        rect.Top + ((rect.Height - sz.Height) / 2) : rect.Top;
 
             float width = sz.Width + 3 > w ? w : sz.Width + 3;
-            rect = new RectangleF(rect.X + LEFT_OFFSET, y, width, sz.Height);
+            rect = new RectangleF(rect.X + leftOffset, y, width, sz.Height);
         }
 
         protected virtual void AdjustTextRectangle(Graphics e, ref RectangleF rect, Font font)
