@@ -596,7 +596,7 @@ namespace PELNEVAN.Infra.Controls
                 #endregion              
                 #region Image
                 
-                RectangleF rectBorder = (RectangleF)this.thisRect;
+                RectangleF rectBorder = this.thisRect;
                 if(this.currentStyle.BorderWidth > 0)
                     rectBorder.Inflate(- currentStyle.BorderWidth, -currentStyle.BorderWidth);
                 
@@ -638,7 +638,7 @@ namespace PELNEVAN.Infra.Controls
 
         public virtual Boolean IsPointIn(Point p)
         {
-            return IsPointInRect(p, (RectangleF)this.thisRect);
+            return IsPointInRect(p, this.thisRect);
         }
         #endregion Public Methods
 
