@@ -618,8 +618,7 @@ namespace PELNEVAN.Infra.Controls
                 #region Content
 
                 
-                RectangleF rectcontent = this.GetContentRectangle();
-                this.DrawContent(g, rectcontent, currentStyle.Font, drawText);
+                this.DrawContent(g, this.GetContentRectangle(), currentStyle.Font, drawText);
                 
                 #endregion
                 #region Ferramenter 
