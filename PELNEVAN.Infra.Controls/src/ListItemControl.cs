@@ -589,10 +589,10 @@ namespace PELNEVAN.Infra.Controls
                 RectangleF rectImage = RectangleF.Empty;
                 #region Background
 
-                Rectangle t = this.thisRect;
+                Rectangle borderOutline = this.thisRect;
                 // Shrunk by 1 because Graphics.DrawRectangle covers width + 1 by height + 1
                 // pixels; without it the border's right and bottom edges fall outside the item.
-                t.Width -= 1; t.Height -= 1;
+                borderOutline.Width -= 1; borderOutline.Height -= 1;
                 #endregion              
                 #region Image
                 
@@ -628,7 +628,7 @@ namespace PELNEVAN.Infra.Controls
                 #endregion
                 #region Border
 
-                this.DrawBorder(g, t);
+                this.DrawBorder(g, borderOutline);
 
                 #endregion
             }
