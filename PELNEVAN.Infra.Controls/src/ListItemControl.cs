@@ -475,9 +475,9 @@ namespace PELNEVAN.Infra.Controls
         /// </summary>
         protected virtual RectangleF GetGripRectangle()
         {
-            int WIDTH_MARGIN = 2;
-            int HEIGHT_MARGIN = 1;
-            return new RectangleF(thisRect.X + HEIGHT_MARGIN, thisRect.Y + WIDTH_MARGIN, gripWidth, thisRect.Height - WIDTH_MARGIN * 2);
+            int VERTICAL_MARGIN = 2;
+            int HORIZONTAL_MARGIN = 1;
+            return new RectangleF(thisRect.X + HORIZONTAL_MARGIN, thisRect.Y + VERTICAL_MARGIN, gripWidth, thisRect.Height - VERTICAL_MARGIN * 2);
         }
 
         /// <summary>
@@ -589,14 +589,14 @@ namespace PELNEVAN.Infra.Controls
                 RectangleF rectImage = RectangleF.Empty;
                 #region Background
 
-                Rectangle t = this.thisRect;
+                Rectangle borderOutline = this.thisRect;
                 // Shrunk by 1 because Graphics.DrawRectangle covers width + 1 by height + 1
                 // pixels; without it the border's right and bottom edges fall outside the item.
-                t.Width -= 1; t.Height -= 1;
+                borderOutline.Width -= 1; borderOutline.Height -= 1;
                 #endregion              
                 #region Image
                 
-                RectangleF rectBorder = (RectangleF)this.thisRect;
+                RectangleF rectBorder = this.thisRect;
                 if(this.currentStyle.BorderWidth > 0)
                     rectBorder.Inflate(- currentStyle.BorderWidth, -currentStyle.BorderWidth);
                 
@@ -618,8 +618,7 @@ namespace PELNEVAN.Infra.Controls
                 #region Content
 
                 
-                RectangleF rectcontent = this.GetContentRectangle();
-                this.DrawContent(g, rectcontent, currentStyle.Font, drawText);
+                this.DrawContent(g, this.GetContentRectangle(), currentStyle.Font, drawText);
                 
                 #endregion
                 #region Ferramenter 
@@ -629,7 +628,7 @@ namespace PELNEVAN.Infra.Controls
                 #endregion
                 #region Border
 
-                this.DrawBorder(g, t);
+                this.DrawBorder(g, borderOutline);
 
                 #endregion
             }
@@ -638,7 +637,7 @@ namespace PELNEVAN.Infra.Controls
 
         public virtual Boolean IsPointIn(Point p)
         {
-            return IsPointInRect(p, (RectangleF)this.thisRect);
+            return IsPointInRect(p, this.thisRect);
         }
         #endregion Public Methods
 
@@ -813,11 +812,11 @@ namespace PELNEVAN.Infra.Controls
             this.DrawBeforeText(g, this.rectContectBeforeText);
             Color f = this.currentStyle.ForeColor;
             this.rectText = this.GetTextRectangle();
-            RectangleF rt2 = DrawText(g, this.rectText, font, f, this.GetTextToDraw());
+            RectangleF drawnTextRect = DrawText(g, this.rectText, font, f, this.GetTextToDraw());
             DrawRectangle(g, rectText);
 
-            this.DrawAfterText(g, rt2);
-            DrawRectangle(g, rt2);
+            this.DrawAfterText(g, drawnTextRect);
+            DrawRectangle(g, drawnTextRect);
         }
 
         protected virtual string GetTextToDraw()
@@ -831,8 +830,7 @@ namespace PELNEVAN.Infra.Controls
         /// </summary>
         protected virtual void AdjustTextRectangle(Graphics g, ref RectangleF rect, Font font, int leftOffset)
         {
-            int LEFT_OFFSET = leftOffset;
-            int w = (int)rect.Width - LEFT_OFFSET;
+            int w = (int)rect.Width - leftOffset;
             String txt = this.GetTextToDraw();
             SizeF sz = g.MeasureString(txt, font, w);
 
@@ -840,7 +838,7 @@ namespace PELNEVAN.Infra.Controls
                        rect.Top + ((rect.Height - sz.Height) / 2) : rect.Top;
 
             float width = sz.Width + 3 > w ? w : sz.Width + 3;
-            rect = new RectangleF(rect.X + LEFT_OFFSET, y, width, sz.Height);
+            rect = new RectangleF(rect.X + leftOffset, y, width, sz.Height);
         }
 
         protected virtual void AdjustTextRectangle(Graphics e, ref RectangleF rect, Font font)
