@@ -75,7 +75,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         /// Returns the first item any registered context menu reports for cmdName, or null when
         /// none does; an empty cms always gives null.
         /// </summary>
-        private IAddinMenuItem GetCommand1(string cmdName)
+        private IAddinMenuItem GetCommand(string cmdName)
         {
             IAddinMenuItem cmd;
             foreach(CommandBarContextMenu cm in cms)
@@ -93,14 +93,14 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         {
             // Handled is reported true only when a command was found and its event raised, so
             // names from other add-ins fall through to their own handlers.
-            bool h = false;
-            IAddinMenuItem c = GetCommand1(CmdName);
+            bool handled = false;
+            IAddinMenuItem c = GetCommand(CmdName);
             if (c != null)
             {
-                (c).RaiseEvent();
-                h = true;
+                c.RaiseEvent();
+                handled = true;
             }
-            Handled = h;
+            Handled = handled;
         }
 
         /// <summary>Implements the QueryStatus method of the IDTCommandTarget interface.
@@ -112,7 +112,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             // clickable.
             StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusEnabled |
                             vsCommandStatus.vsCommandStatusSupported);
-            IAddinMenuItem c = GetCommand1(CmdName);
+            IAddinMenuItem c = GetCommand(CmdName);
             // The handler may fill CommandText, since it is passed by reference straight through
             // to the IDE.
             if (c != null && c.GetStateHandler != null)
