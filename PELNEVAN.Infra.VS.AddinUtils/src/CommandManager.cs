@@ -110,8 +110,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         {
             // Default when no item or no state handler is found: the command stays visible and
             // clickable.
-            StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusEnabled |
-                            vsCommandStatus.vsCommandStatusSupported);
+            StatusOption = vsCommandStatus.vsCommandStatusEnabled |
+                            vsCommandStatus.vsCommandStatusSupported;
             IAddinMenuItem c = GetCommand(CmdName);
             // The handler may fill CommandText, since it is passed by reference straight through
             // to the IDE.
@@ -121,21 +121,21 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                 switch (state)
                 {
                     case MenuState.Enabled:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusEnabled |
-                                        vsCommandStatus.vsCommandStatusSupported);
+                        StatusOption = vsCommandStatus.vsCommandStatusEnabled |
+                                        vsCommandStatus.vsCommandStatusSupported;
                         break;
                     case MenuState.Disabled:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusSupported);
+                        StatusOption = vsCommandStatus.vsCommandStatusSupported;
                         break;
                     // Invisible is used on its own, without Supported, which is what hides the
                     // item rather than greying it.
                     case MenuState.Hidden:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusInvisible);
+                        StatusOption = vsCommandStatus.vsCommandStatusInvisible;
                         break;
                     // Unapplicable and Unknown are shown greyed, the same as Disabled.
                     case MenuState.Unapplicable:
                     case MenuState.Unknown:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusSupported);
+                        StatusOption = vsCommandStatus.vsCommandStatusSupported;
                         break;
                     // Any other value leaves the Enabled and Supported default set above.
                     default:
