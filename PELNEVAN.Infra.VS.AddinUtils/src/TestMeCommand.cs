@@ -87,12 +87,12 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             // every function and property of the enclosing class.
             List<TargetCodeElement> codeElements = new List<TargetCodeElement>();
             TextSelection selection = (TextSelection)app.ActiveDocument.Selection;
-            CodeElement inFunction = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
+            CodeElement inFunction = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
 
             // An element with an empty FullName is treated the same as no element at all.
             if (inFunction == null || inFunction.FullName == string.Empty)
                 inFunction =
-                    (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
+                    selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
 
             if (inFunction != null && inFunction.FullName != null && inFunction.FullName.Length > 0)
             {
@@ -173,7 +173,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                         app.ExecuteCommand("Edit.GoToNextLocation", string.Empty);                        
                         
                         TextSelection selection = (TextSelection)app.ActiveDocument.Selection;
-                        CodeElement codeElement1 = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
+                        CodeElement codeElement1 = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
                         if (codeElement1 == null || codeElement1.FullName.Length == 0)
                             codeElement1 = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
 
@@ -245,8 +245,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             try
             {
                 TextSelection selection = (TextSelection)app.ActiveDocument.Selection;
-                CodeElement currentFunction = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
-                CodeElement currentProperty = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
+                CodeElement currentFunction = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
+                CodeElement currentProperty = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
 
                 // Returns false only when both lookups come back null.
                 if (currentFunction == null && currentProperty == null)
