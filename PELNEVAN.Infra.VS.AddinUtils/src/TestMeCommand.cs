@@ -96,8 +96,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
 
             if (inFunction != null && inFunction.FullName != null && inFunction.FullName.Length > 0)
             {
-                TargetCodeElement cce = new TargetCodeElement(inFunction);
-                codeElements.Add(cce);
+                codeElements.Add(new TargetCodeElement(inFunction));
             }
             else
             {
@@ -116,8 +115,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                     {
                         if (ce.Kind == vsCMElement.vsCMElementFunction || ce.Kind == vsCMElement.vsCMElementProperty)
                         {
-                            TargetCodeElement cce = new TargetCodeElement(ce);
-                            codeElements.Add(cce);
+                            codeElements.Add(new TargetCodeElement(ce));
                         }
                     }
                 }
@@ -183,8 +181,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             // are not, so a member that references it twice is added twice.
                             if (codeElement1.FullName != codeElement.FullName)
                             {
-                                TargetCodeElement newCodeElement = new TargetCodeElement(codeElement1);
-                                codeElement.ReferenceElements.Add(newCodeElement);
+                                codeElement.ReferenceElements.Add(new TargetCodeElement(codeElement1));
                             }
                         }
                     }
