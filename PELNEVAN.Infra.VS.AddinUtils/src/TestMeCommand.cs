@@ -171,17 +171,17 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                         app.ExecuteCommand("Edit.GoToNextLocation", string.Empty);                        
                         
                         TextSelection selection = (TextSelection)app.ActiveDocument.Selection;
-                        CodeElement codeElement1 = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
-                        if (codeElement1 == null || codeElement1.FullName.Length == 0)
-                            codeElement1 = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
+                        CodeElement referencingElement = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
+                        if (referencingElement == null || referencingElement.FullName.Length == 0)
+                            referencingElement = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
 
-                        if (codeElement1 != null && codeElement1.FullName.Length > 0)
+                        if (referencingElement != null && referencingElement.FullName.Length > 0)
                         {
                             // References from inside the element itself are skipped. Duplicates
                             // are not, so a member that references it twice is added twice.
-                            if (codeElement1.FullName != codeElement.FullName)
+                            if (referencingElement.FullName != codeElement.FullName)
                             {
-                                codeElement.ReferenceElements.Add(new TargetCodeElement(codeElement1));
+                                codeElement.ReferenceElements.Add(new TargetCodeElement(referencingElement));
                             }
                         }
                     }
