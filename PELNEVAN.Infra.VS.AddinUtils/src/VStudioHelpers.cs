@@ -178,10 +178,10 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             // Interface.zip   CSharp
             // Interface.zip   VisualBasic
 
-            ProjectItem bla;
+            ProjectItem newItem;
 
             String sItemTemplate = soln.GetProjectItemTemplate("Class.zip", "vbproj");
-            bla = prj.ProjectItems.AddFromTemplate(sItemTemplate, "MyNewClass");
+            newItem = prj.ProjectItems.AddFromTemplate(sItemTemplate, "MyNewClass");
         }
 
         // http://msdn2.microsoft.com/en-us/library/ms228740(VS.80).aspx
