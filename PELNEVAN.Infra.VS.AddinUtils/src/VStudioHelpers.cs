@@ -169,7 +169,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         private static void createProjectItem(DTE2 dte) {
             Solution2 soln = (Solution2)dte.Solution;
             // get a refrence to a project that you wish to add a new project item to.
-            Project prj = (Project)soln.Projects.Item(1);
+            Project prj = soln.Projects.Item(1);
             // Get the directory of a Project item template.
             // Here are a few examples:
 
