@@ -142,12 +142,12 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             Projects projects = _applicationObject.Solution.Projects;
 
             if (projects.Count > 0) {
-                List<Project> unLoadedProjects = new List<Project>(projects.Count);
+                List<Project> loadedProjects = new List<Project>(projects.Count);
 
                 foreach (Project p in projects) {
                     // The presence of FullPath is used as the test for a loaded project.
                     if (HasProperty(p.Properties, "FullPath")) // This indicates a loaded project.
-                        unLoadedProjects.Add(p);
+                        loadedProjects.Add(p);
                 }
             }
         }
