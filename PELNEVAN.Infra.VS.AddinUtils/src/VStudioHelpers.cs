@@ -434,10 +434,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                     }
                     if (projectItems.Count > 0) {
                         foreach (ProjectItem item in projectItems) {
-                            ProjectItem item2 = (ProjectItem)item;
                             // Only the first file name of each item is sorted.
-                            if (item2.FileCount > 0) {
-                                VStudioHelpers.RemoveAndSortUsing(dte, item2.get_FileNames(0));
+                            if (item.FileCount > 0) {
+                                VStudioHelpers.RemoveAndSortUsing(dte, item.get_FileNames(0));
                             }
                         }
                     }
