@@ -509,7 +509,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             }
             else if (objCodeElement is CodeFunction) {
                 CodeFunction objCodeFunction = (CodeFunction)objCodeElement;
-                ShowCodeElements(((CodeFunction)objCodeElement).Parameters);
+                ShowCodeElements(objCodeFunction.Parameters);
             }
         }
 
