@@ -552,8 +552,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                     if (sel != null && !sel.IsEmpty) {
                         if (dte.ActiveDocument.ProjectItem != null && dte.ActiveDocument.ProjectItem.FileCodeModel != null && dte.ActiveDocument.ProjectItem.FileCodeModel.CodeElements != null) {
                             CodeElement vsClass = VStudioHelpers.GetTextSelectionClass(dte);
-                            String usingText = ""; // saving namespace
-                            String classNamespaceName = ""; // saving other using statement
+                            String namespaceLine = ""; // saving namespace
+                            String usingLines = ""; // saving other using statement
                             if (vsClass != null) {
                                 // The selection is replaced by the full class span, so what gets
                                 // deleted at the end covers the whole class and not just the part
@@ -572,11 +572,11 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             // namespaces exist, only the last one's first line is kept.
                             foreach (CodeElement ce in dte.ActiveDocument.ProjectItem.FileCodeModel.CodeElements) {
                                 if (ce.Kind == vsCMElement.vsCMElementNamespace) {
-                                    usingText = VStudioHelpers.GetCodeElementFirstLineText(ce);
+                                    namespaceLine = VStudioHelpers.GetCodeElementFirstLineText(ce);
                                 }
                                 else if (ce.Kind == vsCMElement.vsCMElementUsingStmt || ce.Kind== vsCMElement.vsCMElementImportStmt) {
                                     String val = GetCodeElementText(ce);
-                                    classNamespaceName += val + System.Environment.NewLine;
+                                    usingLines += val + System.Environment.NewLine;
 
                                 }
                             }
@@ -585,10 +585,10 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             // class text, and then a closing brace. The braces are added only when
                             // a namespace line was found; a brace that ends that line already is
                             // trimmed off first, so only one opening brace is written.
-                            String namespacePart = classNamespaceName + System.Environment.NewLine + 
-                                (!String.IsNullOrEmpty(usingText) ? usingText.TrimEnd(' ', '\t', '\r', '\n', '{') +" { " : "")+ System.Environment.NewLine + 
+                            String namespacePart = usingLines + System.Environment.NewLine + 
+                                (!String.IsNullOrEmpty(namespaceLine) ? namespaceLine.TrimEnd(' ', '\t', '\r', '\n', '{') +" { " : "")+ System.Environment.NewLine + 
                                 
-                                GetCodeElementText(vsClass) + System.Environment.NewLine + (!String.IsNullOrEmpty(usingText) ? " } " : "")+ System.Environment.NewLine;
+                                GetCodeElementText(vsClass) + System.Environment.NewLine + (!String.IsNullOrEmpty(namespaceLine) ? " } " : "")+ System.Environment.NewLine;
 
                             FileInfo currFile = new  FileInfo(dte.ActiveDocument.FullName);
 
