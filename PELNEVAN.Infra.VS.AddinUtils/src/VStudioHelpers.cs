@@ -575,8 +575,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                                     namespaceLine = VStudioHelpers.GetCodeElementFirstLineText(ce);
                                 }
                                 else if (ce.Kind == vsCMElement.vsCMElementUsingStmt || ce.Kind== vsCMElement.vsCMElementImportStmt) {
-                                    String val = GetCodeElementText(ce);
-                                    usingLines += val + System.Environment.NewLine;
+                                    usingLines += GetCodeElementText(ce) + System.Environment.NewLine;
 
                                 }
                             }
