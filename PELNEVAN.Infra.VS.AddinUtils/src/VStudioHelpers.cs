@@ -584,7 +584,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             // class text, and then a closing brace. The braces are added only when
                             // a namespace line was found; a brace that ends that line already is
                             // trimmed off first, so only one opening brace is written.
-                            String namespacePart = usingLines + System.Environment.NewLine + 
+                            String classFileText = usingLines + System.Environment.NewLine + 
                                 (!String.IsNullOrEmpty(namespaceLine) ? namespaceLine.TrimEnd(' ', '\t', '\r', '\n', '{') +" { " : "")+ System.Environment.NewLine + 
                                 
                                 GetCodeElementText(vsClass) + System.Environment.NewLine + (!String.IsNullOrEmpty(namespaceLine) ? " } " : "")+ System.Environment.NewLine;
@@ -612,7 +612,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             VStudioHelpers.EnsurePathExist(new System.IO.FileInfo( classFilepath));
                             FileStream fs = new FileStream(classFilepath, FileMode.Create);
                             StreamWriter writer = new StreamWriter(fs);
-                            writer.WriteLine(namespacePart);
+                            writer.WriteLine(classFileText);
                             writer.Flush();
                             fs.Close();
 
