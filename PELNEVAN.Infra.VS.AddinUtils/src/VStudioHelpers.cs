@@ -784,8 +784,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                 if (dte != null && dte.ActiveDocument != null) {
                     // This returns null when there is no active document or its Selection is not a
                     // TextSelection, for example in a designer window.
-                    TextSelection selTxt = (TextSelection)dte.ActiveDocument.Selection;
-                    return selTxt;
+                    return (TextSelection)dte.ActiveDocument.Selection;
                 }
             }
             catch (Exception ex) {
