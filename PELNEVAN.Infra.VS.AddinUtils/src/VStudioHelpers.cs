@@ -730,8 +730,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                         yield return ce;
                     }
                     if (ce.Children.Count > 0) {
-                        foreach (CodeElement cess in EnumClassEelemets(ce.Children)) {
-                            yield return cess;
+                        foreach (CodeElement nestedClass in EnumClassEelemets(ce.Children)) {
+                            yield return nestedClass;
                         }
                     }
                 }
