@@ -136,7 +136,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
             {
                 try
                 {
-                    CommandBarPopup p = (CommandBarPopup)item.Parent.NativeObject;
+                    CommandBarPopup parentPopup = (CommandBarPopup)item.Parent.NativeObject;
                     object[] ContextGUIDS = new object[] { };
                     Commands2 cmds = (Commands2)app.Commands;
 
@@ -182,8 +182,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
                     // Position 0 means append at the end of the popup; InstallChildren always
                     // passes 1 or more.
                     if (position == 0)
-                        position = p.Controls.Count + 1;
-                    cmdControl = (CommandBarControl)newMenuCommand.AddControl(p.CommandBar, position);
+                        position = parentPopup.Controls.Count + 1;
+                    cmdControl = (CommandBarControl)newMenuCommand.AddControl(parentPopup.CommandBar, position);
                     // NativeObject is what Remove later deletes.
                     if (item is AddinMenuItem)
                         ((AddinMenuItem)item).NativeObject = cmdControl;
@@ -356,17 +356,17 @@ namespace PELNEVAN.Infra.VS.AddinUtils.Menus
                 if (item.Parent != null &&
                     (item.Parent.NativeObject is CommandBarPopup))
                 {
-                    CommandBarPopup p = (CommandBarPopup)item.Parent.NativeObject;
+                    CommandBarPopup parentPopup = (CommandBarPopup)item.Parent.NativeObject;
 
                     // Same clamping as CreatePopupMenu, but against the parent popup's own
                     // controls.
                     if (position <= 0) position = 1;
-                    if (position > p.Controls.Count) position = p.Controls.Count + 1;
-                    if (p.Controls.Count <= 0) position = 1;
+                    if (position > parentPopup.Controls.Count) position = parentPopup.Controls.Count + 1;
+                    if (parentPopup.Controls.Count <= 0) position = 1;
 
                     CommandBarPopup itemSubMenu =
                         (CommandBarPopup)
-                        p.Controls.Add(MsoControlType.msoControlPopup, 1, "", position, true);
+                        parentPopup.Controls.Add(MsoControlType.msoControlPopup, 1, "", position, true);
                     itemSubMenu.Caption = item.Text;
                     itemSubMenu.TooltipText = item.Tooltip;
                     if (separator)
