@@ -75,7 +75,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         /// Returns the first item any registered context menu reports for cmdName, or null when
         /// none does; an empty cms always gives null.
         /// </summary>
-        private IAddinMenuItem GetCommand1(string cmdName)
+        private IAddinMenuItem GetCommand(string cmdName)
         {
             IAddinMenuItem cmd;
             foreach(CommandBarContextMenu cm in cms)
@@ -93,14 +93,14 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         {
             // Handled is reported true only when a command was found and its event raised, so
             // names from other add-ins fall through to their own handlers.
-            bool h = false;
-            IAddinMenuItem c = GetCommand1(CmdName);
+            bool handled = false;
+            IAddinMenuItem c = GetCommand(CmdName);
             if (c != null)
             {
-                (c).RaiseEvent();
-                h = true;
+                c.RaiseEvent();
+                handled = true;
             }
-            Handled = h;
+            Handled = handled;
         }
 
         /// <summary>Implements the QueryStatus method of the IDTCommandTarget interface.
@@ -110,9 +110,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         {
             // Default when no item or no state handler is found: the command stays visible and
             // clickable.
-            StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusEnabled |
-                            vsCommandStatus.vsCommandStatusSupported);
-            IAddinMenuItem c = GetCommand1(CmdName);
+            StatusOption = vsCommandStatus.vsCommandStatusEnabled |
+                            vsCommandStatus.vsCommandStatusSupported;
+            IAddinMenuItem c = GetCommand(CmdName);
             // The handler may fill CommandText, since it is passed by reference straight through
             // to the IDE.
             if (c != null && c.GetStateHandler != null)
@@ -121,21 +121,21 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                 switch (state)
                 {
                     case MenuState.Enabled:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusEnabled |
-                                        vsCommandStatus.vsCommandStatusSupported);
+                        StatusOption = vsCommandStatus.vsCommandStatusEnabled |
+                                        vsCommandStatus.vsCommandStatusSupported;
                         break;
                     case MenuState.Disabled:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusSupported);
+                        StatusOption = vsCommandStatus.vsCommandStatusSupported;
                         break;
                     // Invisible is used on its own, without Supported, which is what hides the
                     // item rather than greying it.
                     case MenuState.Hidden:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusInvisible);
+                        StatusOption = vsCommandStatus.vsCommandStatusInvisible;
                         break;
                     // Unapplicable and Unknown are shown greyed, the same as Disabled.
                     case MenuState.Unapplicable:
                     case MenuState.Unknown:
-                        StatusOption = (vsCommandStatus)(vsCommandStatus.vsCommandStatusSupported);
+                        StatusOption = vsCommandStatus.vsCommandStatusSupported;
                         break;
                     // Any other value leaves the Enabled and Supported default set above.
                     default:

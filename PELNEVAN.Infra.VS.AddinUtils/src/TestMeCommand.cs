@@ -87,17 +87,16 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             // every function and property of the enclosing class.
             List<TargetCodeElement> codeElements = new List<TargetCodeElement>();
             TextSelection selection = (TextSelection)app.ActiveDocument.Selection;
-            CodeElement inFunction = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
+            CodeElement inFunction = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
 
             // An element with an empty FullName is treated the same as no element at all.
             if (inFunction == null || inFunction.FullName == string.Empty)
                 inFunction =
-                    (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
+                    selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
 
             if (inFunction != null && inFunction.FullName != null && inFunction.FullName.Length > 0)
             {
-                TargetCodeElement cce = new TargetCodeElement(inFunction);
-                codeElements.Add(cce);
+                codeElements.Add(new TargetCodeElement(inFunction));
             }
             else
             {
@@ -116,8 +115,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                     {
                         if (ce.Kind == vsCMElement.vsCMElementFunction || ce.Kind == vsCMElement.vsCMElementProperty)
                         {
-                            TargetCodeElement cce = new TargetCodeElement(ce);
-                            codeElements.Add(cce);
+                            codeElements.Add(new TargetCodeElement(ce));
                         }
                     }
                 }
@@ -173,18 +171,17 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                         app.ExecuteCommand("Edit.GoToNextLocation", string.Empty);                        
                         
                         TextSelection selection = (TextSelection)app.ActiveDocument.Selection;
-                        CodeElement codeElement1 = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
-                        if (codeElement1 == null || codeElement1.FullName.Length == 0)
-                            codeElement1 = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
+                        CodeElement referencingElement = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
+                        if (referencingElement == null || referencingElement.FullName.Length == 0)
+                            referencingElement = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
 
-                        if (codeElement1 != null && codeElement1.FullName.Length > 0)
+                        if (referencingElement != null && referencingElement.FullName.Length > 0)
                         {
                             // References from inside the element itself are skipped. Duplicates
                             // are not, so a member that references it twice is added twice.
-                            if (codeElement1.FullName != codeElement.FullName)
+                            if (referencingElement.FullName != codeElement.FullName)
                             {
-                                TargetCodeElement newCodeElement = new TargetCodeElement(codeElement1);
-                                codeElement.ReferenceElements.Add(newCodeElement);
+                                codeElement.ReferenceElements.Add(new TargetCodeElement(referencingElement));
                             }
                         }
                     }
@@ -245,8 +242,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             try
             {
                 TextSelection selection = (TextSelection)app.ActiveDocument.Selection;
-                CodeElement currentFunction = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
-                CodeElement currentProperty = (CodeElement)selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
+                CodeElement currentFunction = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementFunction);
+                CodeElement currentProperty = selection.ActivePoint.get_CodeElement(vsCMElement.vsCMElementProperty);
 
                 // Returns false only when both lookups come back null.
                 if (currentFunction == null && currentProperty == null)

@@ -142,12 +142,12 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             Projects projects = _applicationObject.Solution.Projects;
 
             if (projects.Count > 0) {
-                List<Project> unLoadedProjects = new List<Project>(projects.Count);
+                List<Project> loadedProjects = new List<Project>(projects.Count);
 
                 foreach (Project p in projects) {
                     // The presence of FullPath is used as the test for a loaded project.
                     if (HasProperty(p.Properties, "FullPath")) // This indicates a loaded project.
-                        unLoadedProjects.Add(p);
+                        loadedProjects.Add(p);
                 }
             }
         }
@@ -169,7 +169,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
         private static void createProjectItem(DTE2 dte) {
             Solution2 soln = (Solution2)dte.Solution;
             // get a refrence to a project that you wish to add a new project item to.
-            Project prj = (Project)soln.Projects.Item(1);
+            Project prj = soln.Projects.Item(1);
             // Get the directory of a Project item template.
             // Here are a few examples:
 
@@ -178,10 +178,10 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             // Interface.zip   CSharp
             // Interface.zip   VisualBasic
 
-            ProjectItem bla;
+            ProjectItem newItem;
 
             String sItemTemplate = soln.GetProjectItemTemplate("Class.zip", "vbproj");
-            bla = prj.ProjectItems.AddFromTemplate(sItemTemplate, "MyNewClass");
+            newItem = prj.ProjectItems.AddFromTemplate(sItemTemplate, "MyNewClass");
         }
 
         // http://msdn2.microsoft.com/en-us/library/ms228740(VS.80).aspx
@@ -434,10 +434,9 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                     }
                     if (projectItems.Count > 0) {
                         foreach (ProjectItem item in projectItems) {
-                            ProjectItem item2 = (ProjectItem)item;
                             // Only the first file name of each item is sorted.
-                            if (item2.FileCount > 0) {
-                                VStudioHelpers.RemoveAndSortUsing(dte, item2.get_FileNames(0));
+                            if (item.FileCount > 0) {
+                                VStudioHelpers.RemoveAndSortUsing(dte, item.get_FileNames(0));
                             }
                         }
                     }
@@ -510,7 +509,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
             }
             else if (objCodeElement is CodeFunction) {
                 CodeFunction objCodeFunction = (CodeFunction)objCodeElement;
-                ShowCodeElements(((CodeFunction)objCodeElement).Parameters);
+                ShowCodeElements(objCodeFunction.Parameters);
             }
         }
 
@@ -553,8 +552,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                     if (sel != null && !sel.IsEmpty) {
                         if (dte.ActiveDocument.ProjectItem != null && dte.ActiveDocument.ProjectItem.FileCodeModel != null && dte.ActiveDocument.ProjectItem.FileCodeModel.CodeElements != null) {
                             CodeElement vsClass = VStudioHelpers.GetTextSelectionClass(dte);
-                            String usingText = ""; // saving namespace
-                            String classNamespaceName = ""; // saving other using statement
+                            String namespaceLine = ""; // saving namespace
+                            String usingLines = ""; // saving other using statement
                             if (vsClass != null) {
                                 // The selection is replaced by the full class span, so what gets
                                 // deleted at the end covers the whole class and not just the part
@@ -573,11 +572,10 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             // namespaces exist, only the last one's first line is kept.
                             foreach (CodeElement ce in dte.ActiveDocument.ProjectItem.FileCodeModel.CodeElements) {
                                 if (ce.Kind == vsCMElement.vsCMElementNamespace) {
-                                    usingText = VStudioHelpers.GetCodeElementFirstLineText(ce);
+                                    namespaceLine = VStudioHelpers.GetCodeElementFirstLineText(ce);
                                 }
                                 else if (ce.Kind == vsCMElement.vsCMElementUsingStmt || ce.Kind== vsCMElement.vsCMElementImportStmt) {
-                                    String val = GetCodeElementText(ce);
-                                    classNamespaceName += val + System.Environment.NewLine;
+                                    usingLines += GetCodeElementText(ce) + System.Environment.NewLine;
 
                                 }
                             }
@@ -586,10 +584,10 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             // class text, and then a closing brace. The braces are added only when
                             // a namespace line was found; a brace that ends that line already is
                             // trimmed off first, so only one opening brace is written.
-                            String namespacePart = classNamespaceName + System.Environment.NewLine + 
-                                (!String.IsNullOrEmpty(usingText) ? usingText.TrimEnd(' ', '\t', '\r', '\n', '{') +" { " : "")+ System.Environment.NewLine + 
+                            String classFileText = usingLines + System.Environment.NewLine + 
+                                (!String.IsNullOrEmpty(namespaceLine) ? namespaceLine.TrimEnd(' ', '\t', '\r', '\n', '{') +" { " : "")+ System.Environment.NewLine + 
                                 
-                                GetCodeElementText(vsClass) + System.Environment.NewLine + (!String.IsNullOrEmpty(usingText) ? " } " : "")+ System.Environment.NewLine;
+                                GetCodeElementText(vsClass) + System.Environment.NewLine + (!String.IsNullOrEmpty(namespaceLine) ? " } " : "")+ System.Environment.NewLine;
 
                             FileInfo currFile = new  FileInfo(dte.ActiveDocument.FullName);
 
@@ -614,7 +612,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                             VStudioHelpers.EnsurePathExist(new System.IO.FileInfo( classFilepath));
                             FileStream fs = new FileStream(classFilepath, FileMode.Create);
                             StreamWriter writer = new StreamWriter(fs);
-                            writer.WriteLine(namespacePart);
+                            writer.WriteLine(classFileText);
                             writer.Flush();
                             fs.Close();
 
@@ -732,8 +730,8 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                         yield return ce;
                     }
                     if (ce.Children.Count > 0) {
-                        foreach (CodeElement cess in EnumClassEelemets(ce.Children)) {
-                            yield return cess;
+                        foreach (CodeElement nestedClass in EnumClassEelemets(ce.Children)) {
+                            yield return nestedClass;
                         }
                     }
                 }
@@ -786,8 +784,7 @@ namespace PELNEVAN.Infra.VS.AddinUtils
                 if (dte != null && dte.ActiveDocument != null) {
                     // This returns null when there is no active document or its Selection is not a
                     // TextSelection, for example in a designer window.
-                    TextSelection selTxt = (TextSelection)dte.ActiveDocument.Selection;
-                    return selTxt;
+                    return (TextSelection)dte.ActiveDocument.Selection;
                 }
             }
             catch (Exception ex) {
