@@ -125,7 +125,7 @@ namespace PELNEVAN.CS.UI.Home
             this.OnSelectedItemChanged();
         }
 
-        private void lstRequests_OptionBoxItemClicked(PELNEVAN.Infra.Controls.ListControl list, OptionBoxItem item)
+        private void list_OptionBoxItemClicked(PELNEVAN.Infra.Controls.ListControl list, OptionBoxItem item)
         {
             this.OnOptionBoxItemClicked(list, item);
         }
@@ -351,7 +351,7 @@ namespace PELNEVAN.CS.UI.Home
             this.list.Text = "listControl1";
             this.list.ToggleSelected = true;
             this.list.SelectedItemsChanged += new System.EventHandler(this.list_SelectedItemsChanged);
-            this.list.OptionBoxItemClicked += new PELNEVAN.Infra.Controls.OptionBoxItemClickedEventHandler(this.lstRequests_OptionBoxItemClicked);
+            this.list.OptionBoxItemClicked += new PELNEVAN.Infra.Controls.OptionBoxItemClickedEventHandler(this.list_OptionBoxItemClicked);
             // 
             // pnlFooter
             // 
