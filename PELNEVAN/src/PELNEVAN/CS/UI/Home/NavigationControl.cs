@@ -346,7 +346,7 @@ namespace PELNEVAN.CS.UI.Home
             this.list.OptionBox.Width = 0;
             this.list.SelectedAutoHeight = true;
             this.list.Size = new System.Drawing.Size(257, 214);
-            this.list.SortType = ((PELNEVAN.Infra.Controls.ListControl.SortBy)(0));
+            this.list.SortType = PELNEVAN.Infra.Controls.ListControl.SortBy.None;
             this.list.TabIndex = 21;
             this.list.Text = "listControl1";
             this.list.ToggleSelected = true;
