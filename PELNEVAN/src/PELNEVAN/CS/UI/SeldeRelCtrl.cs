@@ -401,9 +401,9 @@ namespace PELNEVAN.CS.UI
             }
         }
 
-        private void homeControl1_FavoriteRemoved(UserFavorite obj)
+        private void homeControl1_FavoriteRemoved(UserFavorite favorite)
         {
-            this.searchControl1.RemoveFavorite(obj);
+            this.searchControl1.RemoveFavorite(favorite);
         }
 
         #region Dispose and Initialize
