@@ -117,17 +117,17 @@ namespace PELNEVAN.CS.UI
         {
             add
             {
-                OnCodeSelectedEventHandler addCode = codeSelectedRequest;
+                OnCodeSelectedEventHandler handler = codeSelectedRequest;
                 OnCodeSelectedEventHandler comparand;
                 do
                 {
-                    comparand = addCode;
+                    comparand = handler;
                     // Lock-free subscribe. If another thread replaced the field between the read
                     // and the exchange, CompareExchange returns the newer delegate and the loop
                     // retries with it, so no subscriber is lost.
-                    addCode = Interlocked.CompareExchange<OnCodeSelectedEventHandler>(ref codeSelectedRequest, (OnCodeSelectedEventHandler)Delegate.Combine(comparand, value), comparand);
+                    handler = Interlocked.CompareExchange<OnCodeSelectedEventHandler>(ref codeSelectedRequest, (OnCodeSelectedEventHandler)Delegate.Combine(comparand, value), comparand);
                 }
-                while (addCode != comparand);
+                while (handler != comparand);
             }
             remove
             {
@@ -151,14 +151,14 @@ namespace PELNEVAN.CS.UI
         {
             add
             {
-                AddingCodeEventHandler addCode = addingCodeRequest;
+                AddingCodeEventHandler handler = addingCodeRequest;
                 AddingCodeEventHandler comparand;
                 do
                 {
-                    comparand = addCode;
-                    addCode = Interlocked.CompareExchange<AddingCodeEventHandler>(ref addingCodeRequest, (AddingCodeEventHandler)Delegate.Combine(comparand, value), comparand);
+                    comparand = handler;
+                    handler = Interlocked.CompareExchange<AddingCodeEventHandler>(ref addingCodeRequest, (AddingCodeEventHandler)Delegate.Combine(comparand, value), comparand);
                 }
-                while (addCode != comparand);
+                while (handler != comparand);
             }
             remove
             {
