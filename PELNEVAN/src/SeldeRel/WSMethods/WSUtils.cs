@@ -366,10 +366,10 @@ namespace SeldeRel.WSMethods
 		/// <param name="codeGuid">代码id</param>
 		public WSResultOfCodeData GetCode(string codeGuid)
 		{
-			GetCodeInvoker getFavorites = new GetCodeInvoker(codeGuid);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetCodeInvoker invoker = new GetCodeInvoker(codeGuid);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 		/// <summary>
 		/// 从远端WS 添加到收藏夹
@@ -378,18 +378,18 @@ namespace SeldeRel.WSMethods
 		/// <returns>返回收藏对象</returns>
 		public WSResultOfUserFavorite AddToFavorites(string codeGuid)
 		{
-			AddToFavoritesInvoker getFavorites = new AddToFavoritesInvoker(codeGuid);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			AddToFavoritesInvoker invoker = new AddToFavoritesInvoker(codeGuid);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		public WSResultOfVersionInfo GetVersionInfo()
 		{
-			GetVersionInfoInvoker getFavorites = new GetVersionInfoInvoker();
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetVersionInfoInvoker invoker = new GetVersionInfoInvoker();
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -456,10 +456,10 @@ namespace SeldeRel.WSMethods
 		/// <returns>返回搜索结果</returns>
 		public WSResultOfArrayOfCodeItemHeader SeldeRel(string filter, int[] categories)
 		{
-			SeldeRelInvoker getFavorites = new SeldeRelInvoker(filter, categories);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			SeldeRelInvoker invoker = new SeldeRelInvoker(filter, categories);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -468,10 +468,10 @@ namespace SeldeRel.WSMethods
 		/// <param name="hash">源代码hash</param>
 		public bool CodeExists(string hash)
 		{
-			CodeExistsInvoker getFavorites = new CodeExistsInvoker(hash);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			WSResultOfBoolean res = getFavorites.Result;
+			CodeExistsInvoker invoker = new CodeExistsInvoker(hash);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			WSResultOfBoolean res = invoker.Result;
 			// Returns false only on a successful reply saying the code is absent. Errors or a null
 			// result are reported as "exists".
 			if (res != null && res.ErrorCode == 0 && !res.Data)
@@ -493,10 +493,10 @@ namespace SeldeRel.WSMethods
 			// service.
 			if (!string.IsNullOrEmpty(codeId) && rank > 0.0)
 			{
-				RankCodeInvoker getFavorites = new RankCodeInvoker(codeId, rank, comment);
-				RegisterSessionExpired(getFavorites);
-				getFavorites.Invoke();
-				return getFavorites.Result;
+				RankCodeInvoker invoker = new RankCodeInvoker(codeId, rank, comment);
+				RegisterSessionExpired(invoker);
+				invoker.Invoke();
+				return invoker.Result;
 			}
 			else
 				return null;
@@ -509,10 +509,10 @@ namespace SeldeRel.WSMethods
 		{
 			if (data != null && data.RequestId > 0)
 			{
-				BidJobInvoker getFavorites = new BidJobInvoker(data);
-				RegisterSessionExpired(getFavorites);
-				getFavorites.Invoke();
-				return getFavorites.Result;
+				BidJobInvoker invoker = new BidJobInvoker(data);
+				RegisterSessionExpired(invoker);
+				invoker.Invoke();
+				return invoker.Result;
 			}
 			else
 				return null;
@@ -525,10 +525,10 @@ namespace SeldeRel.WSMethods
 		{
 			if (message != null && message.RequestId > 0)
 			{
-				AddMessageInvoker getFavorites = new AddMessageInvoker(message);
-				RegisterSessionExpired(getFavorites);
-				getFavorites.Invoke();
-				return getFavorites.Result;
+				AddMessageInvoker invoker = new AddMessageInvoker(message);
+				RegisterSessionExpired(invoker);
+				invoker.Invoke();
+				return invoker.Result;
 			}
 			else
 				return null;
@@ -540,10 +540,10 @@ namespace SeldeRel.WSMethods
 		{
 			if (data != null && data.Length > 0)
 			{
-				SetMessagesFlagsInvoker getFavorites = new SetMessagesFlagsInvoker(data);
-				RegisterSessionExpired(getFavorites);
-				getFavorites.Invoke();
-				return getFavorites.Result;
+				SetMessagesFlagsInvoker invoker = new SetMessagesFlagsInvoker(data);
+				RegisterSessionExpired(invoker);
+				invoker.Invoke();
+				return invoker.Result;
 			}
 			else
 				return null;
@@ -555,10 +555,10 @@ namespace SeldeRel.WSMethods
 		/// <param name="delta">true:上次取的基础上的增量, false基于user profile里的值的绝对值</param>
 		public WSResultOfArrayOfInt64 GetUnreadMessagesCount(bool delta)
 		{
-			GetUnreadMessagesCountInvoker getFavorites = new GetUnreadMessagesCountInvoker(delta);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetUnreadMessagesCountInvoker invoker = new GetUnreadMessagesCountInvoker(delta);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -567,10 +567,10 @@ namespace SeldeRel.WSMethods
 		/// <param name="navInfo">Job Messages view</param>
 		public WSResultOfMessagePagingData GetMessages(NavigationInfo navInfo, long conversationid, MessageFilterFlags flags, MessageSourceFlags source)
 		{
-			GetMessagesInvoker getFavorites = new GetMessagesInvoker(conversationid, navInfo, flags, source);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetMessagesInvoker invoker = new GetMessagesInvoker(conversationid, navInfo, flags, source);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -578,10 +578,10 @@ namespace SeldeRel.WSMethods
 		/// </summary>
 		public WSResultOfString GetConversationMessage(long id)
 		{
-			GetMessageBodyInvoker getFavorites = new GetMessageBodyInvoker(id);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetMessageBodyInvoker invoker = new GetMessageBodyInvoker(id);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -589,10 +589,10 @@ namespace SeldeRel.WSMethods
 		/// </summary>
 		public WSResultOfTGMessage GetConversationMessage(long id, int bodyLength)
 		{
-			GetMessageInvoker getFavorites = new GetMessageInvoker(id, bodyLength);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetMessageInvoker invoker = new GetMessageInvoker(id, bodyLength);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -602,10 +602,10 @@ namespace SeldeRel.WSMethods
 		/// <returns>Job id。client才知道如何识别各个iob</returns>
 		public WSResultOfString CreateCodeRequest(ref CodeRequest cr)
 		{
-			CreateCodeRequestInvoker getFavorites = new CreateCodeRequestInvoker(ref cr);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			CreateCodeRequestInvoker invoker = new CreateCodeRequestInvoker(ref cr);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -618,10 +618,10 @@ namespace SeldeRel.WSMethods
 		/// <param name="refs"> 参考代码或者文件数组，该数组中的每一个对象，将和名字，文件大小，MD5，和文件内容一起传给SERVER。没有的话可以指定null。</param>
 		public UploadCodeResult UploadCode(string name, string code, string labels, int[] categories, CodeReference[] refs)
 		{
-			UploadCodeInvoker getFavorites = new UploadCodeInvoker(name, code, labels, categories, refs);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			UploadCodeInvoker invoker = new UploadCodeInvoker(name, code, labels, categories, refs);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -629,10 +629,10 @@ namespace SeldeRel.WSMethods
 		/// </summary>
 		public WSResultOfCodeCategories GetCategories()
 		{
-			GetCategoriesInvoker getFavorites = new GetCategoriesInvoker();
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetCategoriesInvoker invoker = new GetCategoriesInvoker();
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
@@ -644,10 +644,10 @@ namespace SeldeRel.WSMethods
 		/// <param name="filter">过滤</param>
 		public WSResultOfCodeRequestPagingData GetCodeRequest(int numItems, long lastItem, bool forward, string filter)
 		{
-			GetCodeRequestInvoker getFavorites = new GetCodeRequestInvoker(numItems, lastItem, forward, filter);
-			RegisterSessionExpired(getFavorites);
-			getFavorites.Invoke();
-			return getFavorites.Result;
+			GetCodeRequestInvoker invoker = new GetCodeRequestInvoker(numItems, lastItem, forward, filter);
+			RegisterSessionExpired(invoker);
+			invoker.Invoke();
+			return invoker.Result;
 		}
 
 		/// <summary>
