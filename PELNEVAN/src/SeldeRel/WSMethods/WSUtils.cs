@@ -439,8 +439,7 @@ namespace SeldeRel.WSMethods
 				GetFavoritesInvoker getFavorites = sender as GetFavoritesInvoker;
 				if (getFavorites.Result != null)
 				{
-					GetFavoritesCompletedEventArgs e2 = new GetFavoritesCompletedEventArgs(new object[] { getFavorites.Result }, null, false, null);
-					ws_GetFavoritesCompleted(this, e2);
+					ws_GetFavoritesCompleted(this, new GetFavoritesCompletedEventArgs(new object[] { getFavorites.Result }, null, false, null));
 				}
 				else
 				{
