@@ -98,8 +98,7 @@ namespace PELNEVAN.Infra.AutoUpdate
                     keepBackup = true;
 
                     //Update files
-                    string source = newVersionFilesDir.FullName;
-                    DoUpdate(newFiles, source);
+                    DoUpdate(newFiles, newVersionFilesDir.FullName);
 
                     //If we are here update is done, so we need to remove backup files
                     WriteToLog("Cleaning backup files...");
