@@ -84,7 +84,7 @@ namespace PELNEVAN.Tests
         #endregion
 
         [Fact]
-        public void J6_AddInLoads_MenusInstalled_ToolWindowShowsLogin_CloseRemovesMenu()
+        public void AddInLoads_MenusInstalled_ToolWindowShowsLogin_CloseRemovesMenu()
         {
             ControlList bar = ((CommandBarModel)h.App.CommandBars.Item("Code Window")).Controls;
             PopupModel popup = (PopupModel)Assert.Single(bar.List);
@@ -105,7 +105,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J8_FindSearchesTheSelectedText()
+        public void FindSearchesTheSelectedText()
         {
             Seed("Twice", "int Twice(int x) { return 2 * x; }");
             Seed("Half", "int Half(int x) { return x / 2; }");
@@ -117,7 +117,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J9_AddInsertsAtCaretWithMissingReferences_WithoutDocumentOffersClipboard()
+        public void AddInsertsAtCaretWithMissingReferences_WithoutDocumentOffersClipboard()
         {
             Seed("Thrice", "int Thrice(int x) { return 3 * x; }", new CodeReference { Name = "System.Xml", Version = "System.Xml" },
                 new CodeReference { Name = "System.Drawing", Version = "System.Drawing" });
@@ -138,7 +138,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J11_ShareSendsSelectionWithProjectReferences_ThenFindFindsIt()
+        public void ShareSendsSelectionWithProjectReferences_ThenFindFindsIt()
         {
             Login();
             h.Select("return x * 2;");

@@ -50,7 +50,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J5_HoverAndClickChangeStyleAndSelection()
+        public void HoverAndClickChangeStyleAndSelection()
         {
             Assert.Equal(new Rectangle(0, items[0].Rectangle.Bottom, 250, items[1].Rectangle.Height), items[1].Rectangle);
 
@@ -142,7 +142,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J5_RibbonTabsSwitchPagesAndRemove()
+        public void RibbonTabsSwitchPagesAndRemove()
         {
             RibbonTabControl tabs = new RibbonTabControl { Size = new Size(250, 200), TopMargin = 5 };
             RibbonTabItem home = new RibbonTabItem { Text = "Home" }, search = new RibbonTabItem { Text = "Search" };

@@ -85,7 +85,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J13_RequestsPage_GetMoreAndGetLessOnlyWhenThatPageExists()
+        public void RequestsPage_GetMoreAndGetLessOnlyWhenThatPageExists()
         {
             for (int i = 1; i <= 12; i++) Request(ann, "R" + i);
             Login("bob");
@@ -105,7 +105,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J13_Chat_ShowsFirstConversation_RefreshAddsNewerMessages_CloseReturnsHome()
+        public void Chat_ShowsFirstConversation_RefreshAddsNewerMessages_CloseReturnsHome()
         {
             CodeRequest cr = Request(ann, "Need a parser");
             long conv = svc.AddMessage(bob, new TGMessage { RequestId = cr.Id, Subject = "Offer", Body = "I can do it" }).Data.ConversationId;
@@ -131,7 +131,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J13_Chat_WriteSendsThroughChatForm_ChatShowsMessage_AuthorSeesIt()
+        public void Chat_WriteSendsThroughChatForm_ChatShowsMessage_AuthorSeesIt()
         {
             Request(ann, "Need a parser");
             Login("bob");
@@ -156,7 +156,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J13_Help_AcceptSendsBidAndThanks_RepeatCountsAsAccepted_RefusedBidShowsError()
+        public void Help_AcceptSendsBidAndThanks_RepeatCountsAsAccepted_RefusedBidShowsError()
         {
             CodeRequest other = Request(ann, "Sort a list");
             Request(bob, "My own");
@@ -182,7 +182,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J10_Favorites_ListedAddedAndRemovedThroughService()
+        public void Favorites_ListedAddedAndRemovedThroughService()
         {
             string quick = svc.UploadCode(ann, "Quick sort", "void Q(){}", "", null, null).Data;
             string bubble = svc.UploadCode(ann, "Bubble sort", "void B(){}", "", null, null).Data;

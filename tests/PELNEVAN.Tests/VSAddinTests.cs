@@ -86,7 +86,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J15_MenusInstallOnceShowSelectionRouteClicksAndGo()
+        public void MenusInstallOnceShowSelectionRouteClicksAndGo()
         {
             ControlList bar;
             using (Host h = Open("Sample.csproj"))
@@ -132,7 +132,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J15_UnsupportedProjectDisablesItemsAndDropsClicks()
+        public void UnsupportedProjectDisablesItemsAndDropsClicks()
         {
             using (Host h = Open("Sample.vbproj"))
             {
@@ -148,7 +148,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J16_ProjectTypeAndReferences()
+        public void ProjectTypeAndReferences()
         {
             using (Host h = Open("Sample.csproj"))
             {
@@ -178,7 +178,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J16_InsertSortAndCodeText()
+        public void InsertSortAndCodeText()
         {
             using (Host h = Open("Sample.csproj"))
             {
@@ -202,7 +202,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J16_ClassFromSelectionMovesToItsOwnFile()
+        public void ClassFromSelectionMovesToItsOwnFile()
         {
             using (Host h = Open("Sample.csproj"))
             {
@@ -245,7 +245,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J17_TestMeFindsReferencesOfMemberAtCaretAndPutsCaretBack()
+        public void TestMeFindsReferencesOfMemberAtCaretAndPutsCaretBack()
         {
             using (Host h = Open("Sample.csproj"))
             {
@@ -268,7 +268,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J18_TemporaryFileRemovedOnDispose()
+        public void TemporaryFileRemovedOnDispose()
         {
             TemporaryFile t = new TemporaryFile(dir);
             string path = t.FilePath;

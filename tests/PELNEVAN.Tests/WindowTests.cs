@@ -119,7 +119,7 @@ namespace PELNEVAN.Tests
         #endregion
 
         [Fact]
-        public void J7_LoginFirst_EmptyTold_WrongRefused_GoodShowsTabs_ExpiredBackToLogin()
+        public void LoginFirst_EmptyTold_WrongRefused_GoodShowsTabs_ExpiredBackToLogin()
         {
             Panel pnl = W<Panel>("pnlLogin");
             RibbonTabControl tabs = W<RibbonTabControl>("ribbonTabControl1");
@@ -150,7 +150,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J8_CategoriesFromServiceAsGroups_SearchListsMatchingCode_FindSearchesText()
+        public void CategoriesFromServiceAsGroups_SearchListsMatchingCode_FindSearchesText()
         {
             Seed("Sort a list", "list.Sort();", 101);
             Seed("Sort sockets", "sockets.Sort();", 202);
@@ -171,7 +171,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J9_Add_WithEditorInsertsWithReferences()
+        public void Add_WithEditorInsertsWithReferences()
         {
             Seed("Sort a list", "list.Sort();", 101);
             Login("ann", "pw");
@@ -187,7 +187,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J10_FavoriteAddsThroughServiceAndHandsToHome_ListedOnce()
+        public void FavoriteAddsThroughServiceAndHandsToHome_ListedOnce()
         {
             string id = Seed("Sort a list", "list.Sort();", 101);
             Login("ann", "pw");
@@ -210,7 +210,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J11_UploadCodeOpensShare_ShareUploads_SaysWhenAlreadyShared()
+        public void UploadCodeOpensShare_ShareUploads_SaysWhenAlreadyShared()
         {
             Login("ann", "pw");
             win.UploadCode("int Twice(int x) { return 2 * x; }", new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("System.Xml", "4.0.0.0") });
@@ -231,7 +231,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J12_RequestCreatesCodeRequest()
+        public void RequestCreatesCodeRequest()
         {
             Login("ann", "pw");
             W<RibbonTabControl>("ribbonTabControl1").SelectedTab = W<RibbonTabItem>("tpPost");
@@ -250,7 +250,7 @@ namespace PELNEVAN.Tests
         }
 
         [Fact]
-        public void J14_NewerServerVersion_UpdatesChangedFilesBesideTheAddin()
+        public void NewerServerVersion_UpdatesChangedFilesBesideTheAddin()
         {
             string root = Path.Combine(Path.GetTempPath(), "j14_" + Guid.NewGuid().ToString("N"));
             string addin = Path.Combine(root, "addin"), upd = Path.Combine(root, "upd");
