@@ -16,7 +16,7 @@ using ListControl = PELNEVAN.Infra.Controls.ListControl;
 namespace PELNEVAN.Tests
 {
     /// <summary>
-    /// J6, J8, J9, J11 from the start: PELNEVAN.AddIn loaded by the Visual Studio stand-in as start.sh does,
+    /// Loading, Find, Add and Share from the start: PELNEVAN.AddIn loaded by the Visual Studio stand-in as start.sh does,
     /// against the SeldeRelWS replacement.
     /// </summary>
     public class ConnectTests : IDisposable

@@ -8,7 +8,7 @@ using ListControl = PELNEVAN.Infra.Controls.ListControl;
 
 namespace PELNEVAN.Tests
 {
-    /// <summary>J5: ListControl hosting ListItemControls, and RibbonTabControl, in a shown Form.</summary>
+    /// <summary>ListControl hosting ListItemControls, and RibbonTabControl, in a shown Form.</summary>
     public class ControlsTests : IDisposable
     {
         private readonly Form form = new Form { Size = new Size(300, 300) };

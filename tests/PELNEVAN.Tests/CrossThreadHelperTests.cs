@@ -7,7 +7,7 @@ namespace PELNEVAN.Tests
 {
     public class CrossThreadHelperTests
     {
-        [Fact] // J4
+        [Fact]
         public void SetsControlStateFromWorkerThread()
         {
             using (var f = new Form())

@@ -32,7 +32,7 @@ namespace PELNEVAN.Tests
             return CommonFunctions.ExtractMessageContent(frame, out type, out id, out status, true);
         }
 
-        [Fact] // J1
+        [Fact]
         public void FramesAndReadsPlainAndCompressedMessages()
         {
             byte type; ushort id; bool status;
@@ -81,7 +81,7 @@ namespace PELNEVAN.Tests
             Assert.Equal(65280, id);
         }
 
-        [Fact] // J2
+        [Fact]
         public void HandlerSplitsStreamOnFooter()
         {
             var h = new ClientMessageHandler(null);
@@ -97,7 +97,7 @@ namespace PELNEVAN.Tests
             Assert.Equal(all.Length, h.BytesHandled);
         }
 
-        [Fact] // J3
+        [Fact]
         public void ServerAnswersEachMessageAndReportsLostOnes()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace PELNEVAN.Tests
 {
-    /// <summary>J15-J18: PELNEVAN.Infra.VS.AddinUtils with the Visual Studio stand-in (stubs/DevEnv) as host.</summary>
+    /// <summary>PELNEVAN.Infra.VS.AddinUtils with the Visual Studio stand-in (stubs/DevEnv) as host.</summary>
     public class VSAddinTests : IDisposable
     {
         /// <summary>An add-in with a "CodeSearch" popup holding Find (needs a selection), Check (needs a project) and a More popup.</summary>
