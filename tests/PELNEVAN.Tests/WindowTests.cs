@@ -252,7 +252,7 @@ namespace PELNEVAN.Tests
         [Fact]
         public void NewerServerVersion_UpdatesChangedFilesBesideTheAddin()
         {
-            string root = Path.Combine(Path.GetTempPath(), "j14_" + Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "update_" + Guid.NewGuid().ToString("N"));
             string addin = Path.Combine(root, "addin"), upd = Path.Combine(root, "upd");
             Directory.CreateDirectory(addin);
             Directory.CreateDirectory(upd);
